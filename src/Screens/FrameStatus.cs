@@ -1,0 +1,12 @@
+namespace FrogSplat.Screens
+{
+    /// <summary>
+    /// The three states a menu frame can be in.
+    /// </summary>
+    enum FrameStatus
+    {
+        Waiting,
+        Actived,
+        Pressed
+    }
+}
