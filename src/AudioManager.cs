@@ -112,6 +112,8 @@ namespace FrogSplat
 
         public override void Update(GameTime gameTime)
         {
+            // Applies the cues' variables (volume, pitch) to what is playing.
+            engine.Update();
             base.Update(gameTime);
         }
     }

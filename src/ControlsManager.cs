@@ -22,7 +22,7 @@ namespace FrogSplat
 
         public ControlsManager(Game game) : base(game)
         {
-            for (PlayerIndex i = (PlayerIndex)0; i <= PlayerIndex.Three; i++)
+            for (PlayerIndex i = (PlayerIndex)0; i <= PlayerIndex.Four; i++)
             {
                 // Both states are seeded from the current pad, so buttons already held at startup
                 // do not fire a press on the first Update.
@@ -32,6 +32,7 @@ namespace FrogSplat
 
                 keyboardMapping[(int)(i)] = new Dictionary<Keys, Buttons>();
             }
+            InitializeKeyboardMappings();
         }
 
         private void InitializeKeyboardMappings()
@@ -70,7 +71,7 @@ namespace FrogSplat
         public override void Update(GameTime gameTime)
         {
             
-            for (PlayerIndex i = (PlayerIndex)0; i <= PlayerIndex.Three; i++)
+            for (PlayerIndex i = (PlayerIndex)0; i <= PlayerIndex.Four; i++)
             {
                 gamePadState[i] = GamePad.GetState(i);
                 // Every Buttons value is tested each frame. A press is down now and up before, and
@@ -146,6 +147,7 @@ namespace FrogSplat
                             ControlEvent cEvent = new ControlEvent();
                             cEvent.button = keyboardMapping[player][k];
                             cEvent.type = ControlEventType.ButtonPressed;
+                            cEvent.origin = (PlayerIndex)player;
 
                             controlEvents[(PlayerIndex)player].Add(cEvent);
                         }
@@ -173,7 +175,7 @@ namespace FrogSplat
         {
             // Events are returned grouped by player, in player index order.
             List<ControlEvent> temp = new List<ControlEvent>();
-            for (PlayerIndex i = (PlayerIndex)0; i <= PlayerIndex.Three; i++)
+            for (PlayerIndex i = (PlayerIndex)0; i <= PlayerIndex.Four; i++)
             {
                 temp.AddRange(controlEvents[i]);
                 controlEvents[i].Clear();

@@ -120,7 +120,7 @@ namespace FrogSplat
                         string name = "Images/Game/WorldOne" + s + v + f;
                         // Only assets present on disk are loaded; combinations without a built
                         // .xnb stay null in worldOne, so readers must handle null slots.
-                        if (System.IO.File.Exists(System.IO.Path.Combine(Microsoft.Xna.Framework.Storage.StorageContainer.TitleLocation,
+                        if (System.IO.File.Exists(System.IO.Path.Combine(AppContext.BaseDirectory,
                                                                        "Content/"+name+".xnb")))
                                 worldOne[s, v, f] = Globals.content.Load<Texture2D>(name);
                     }
@@ -162,8 +162,8 @@ namespace FrogSplat
             gameplacing[2] = Globals.content.Load<Texture2D>("Images/Game/3rdplace");
             gameplacing[3] = Globals.content.Load<Texture2D>("Images/Game/4thplace");
             gameOver = Globals.content.Load<Texture2D>("Images/Game/GameOver");
-            // Same asset as I_G_Podium apart from the path's casing.
-            results = Globals.content.Load<Microsoft.Xna.Framework.Graphics.Texture2D>("images/Game/Podium");
+            // Same asset as I_G_Podium.
+            results = Globals.content.Load<Microsoft.Xna.Framework.Graphics.Texture2D>("Images/Game/Podium");
 
             // Runs after the collision mask exists, since starting locations may depend on world
             // data loaded above.

@@ -47,8 +47,9 @@ namespace FrogSplat
             renderTarget = new RenderTarget2D(Globals.graphics.GraphicsDevice,
                                               pp.BackBufferWidth,
                                               pp.BackBufferHeight,
-                                              1,
-                                              Globals.graphics.GraphicsDevice.DisplayMode.Format);
+                                              false,
+                                              Globals.graphics.GraphicsDevice.DisplayMode.Format,
+                                              DepthFormat.None);
 
 
             // The distortion map is sized like the scene target so the two line up pixel for pixel
@@ -56,8 +57,9 @@ namespace FrogSplat
             distortMap = new RenderTarget2D(Globals.graphics.GraphicsDevice,
                                               pp.BackBufferWidth,
                                               pp.BackBufferHeight,
-                                              1,
-                                              Globals.graphics.GraphicsDevice.DisplayMode.Format);
+                                              false,
+                                              Globals.graphics.GraphicsDevice.DisplayMode.Format,
+                                              DepthFormat.None);
 
         }
 
@@ -112,18 +114,18 @@ namespace FrogSplat
         public override void Draw(GameTime gameTime)
         {
             //Draw to rendertarget
-            Globals.graphics.GraphicsDevice.SetRenderTarget(0, renderTarget);
+            Globals.graphics.GraphicsDevice.SetRenderTarget(renderTarget);
             Globals.graphics.GraphicsDevice.Clear(Color.Black);
             screens[currentScreen].Draw(gameTime);
-            Globals.graphics.GraphicsDevice.SetRenderTarget(0, null);
+            Globals.graphics.GraphicsDevice.SetRenderTarget(null);
 
             //Draw to distortmap
-            Globals.graphics.GraphicsDevice.SetRenderTarget(0, distortMap);
+            Globals.graphics.GraphicsDevice.SetRenderTarget(distortMap);
             // Mid-grey is the neutral value in the map; areas left untouched are drawn without
             // shift.
             Globals.graphics.GraphicsDevice.Clear(new Color(0.5f, 0.5f, 0.5f));
             screens[currentScreen].DrawDistort(gameTime);
-            Globals.graphics.GraphicsDevice.SetRenderTarget(0, null);
+            Globals.graphics.GraphicsDevice.SetRenderTarget(null);
 
             PostDraw();
             screens[currentScreen].PostDraw(gameTime);
@@ -136,29 +138,22 @@ namespace FrogSplat
             Globals.spriteBatch.Begin();
 
             // Draws the scene once at half alpha first, underneath the distorted copy drawn next.
-            Globals.spriteBatch.Draw(renderTarget.GetTexture(),// source texture
+            Globals.spriteBatch.Draw(renderTarget,// source texture
                                     Vector2.Zero, // destination on screen
                                     new Color(1f, 1f, 1f, .5f));
             Globals.spriteBatch.End();
 
-            Globals.spriteBatch.Begin(SpriteBlendMode.AlphaBlend, SpriteSortMode.Deferred,
-            SaveStateMode.None);
+            Globals.spriteBatch.Begin(SpriteSortMode.Deferred, BlendState.AlphaBlend, null, null, null, distortEffect);
             
-            // Binds the distortion map to sampler 1; sampler 0 gets the texture drawn by
-            // SpriteBatch.
-            Globals.graphics.GraphicsDevice.Textures[1] = distortMap.GetTexture();
-            distortEffect.Begin();
-            distortEffect.CurrentTechnique.Passes[0].Begin();
+            // Binds the distortion map to sampler 1 through the effect's texture parameter;
+            // sampler 0 gets the texture drawn by SpriteBatch.
+            distortEffect.Parameters["DistortionMap"].SetValue(distortMap);
 
-            Globals.spriteBatch.Draw(renderTarget.GetTexture(),// source texture
+            Globals.spriteBatch.Draw(renderTarget,// source texture
                                     Vector2.Zero, // destination on screen
                                     Color.White);
 
             Globals.spriteBatch.End();
-
-
-            distortEffect.CurrentTechnique.Passes[0].End();
-            distortEffect.End();
         }
     }
 }

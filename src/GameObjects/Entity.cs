@@ -260,7 +260,7 @@ namespace FrogSplat.GameObjects
             {
                 switch (curEvent.type)
                 {
-                    case ControlEventType.ButtonDown:
+                    case ControlEventType.ButtonPressed:
                         switch (curEvent.button)
                         {
                             //A
@@ -308,7 +308,7 @@ namespace FrogSplat.GameObjects
                                 break;
                         }
                         break;
-                    case ControlEventType.ButtonUp:
+                    case ControlEventType.ButtonReleased:
                         break;
                 }
             }

@@ -990,7 +990,7 @@ namespace FrogSplat.GameObjects
         {
             // Only the tint changes here. Invisible keeps an alpha of 0.05, and its visible
             // shimmer comes from DrawDistort.
-            Color drawCol = Microsoft.Xna.Framework.Graphics.Color.White;
+            Color drawCol = Microsoft.Xna.Framework.Color.White;
             switch (powerup)
             {
                 case PowerupType.Fire: // draw on fire for frog player

@@ -274,7 +274,7 @@ namespace FrogSplat.GameObjects
             Globals.spriteBatch.End();
 
             //aura
-            Globals.spriteBatch.Begin(SpriteBlendMode.Additive);
+            Globals.spriteBatch.Begin(SpriteSortMode.Deferred, BlendState.Additive);
             foreach (Aura a in auras)
             {
                 Vector2 originA = new Vector2(a.tex.Width, a.tex.Height) / 2;

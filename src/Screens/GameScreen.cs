@@ -153,7 +153,7 @@ namespace FrogSplat.Screens
             {
                 switch (ev.type)
                 {
-                    case ControlEvent.EventType.ButtonPressed:
+                    case ControlEventType.ButtonPressed:
                         switch (ev.button)
                         {
                             case Buttons.Back:
@@ -283,7 +283,7 @@ namespace FrogSplat.Screens
                 {
                     switch (ev.type)
                     {
-                        case ControlEvent.EventType.ButtonPressed:
+                        case ControlEventType.ButtonPressed:
                             switch (ev.button)
                             {
                                 case Buttons.Start:
@@ -324,7 +324,7 @@ namespace FrogSplat.Screens
                 {
                     switch (ev.type)
                     {
-                        case ControlEvent.EventType.ButtonPressed:
+                        case ControlEventType.ButtonPressed:
                             switch (ev.button)
                             {
                                 case Buttons.Start:

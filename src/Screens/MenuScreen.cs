@@ -703,7 +703,7 @@ namespace FrogSplat.Screens
             {
                 foreach (ControlEvent e in Globals.controls.GetEvents(Globals.activePlayer))
                 {
-                    if (e.type == ControlEvent.EventType.ButtonDown)
+                    if (e.type == ControlEventType.ButtonPressed)
                     {
                         switch (e.button)
                         {
@@ -915,7 +915,7 @@ namespace FrogSplat.Screens
                     {
                         foreach (ControlEvent e in Globals.controls.GetEvents(index))
                         {
-                            if (e.type == ControlEvent.EventType.ButtonDown)
+                            if (e.type == ControlEventType.ButtonPressed)
                             {
                                 switch (e.button)
                                 {

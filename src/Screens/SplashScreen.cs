@@ -18,11 +18,11 @@ namespace FrogSplat.Screens
             if (screenTime > 5.1f)
             {
                 Globals.screens.ChangeScreen("MainMenu");
-                Globals.audio.StartMusic();
+                Globals.audio.StartMusic(0);
             }
 			foreach (var evt in Globals.controls.GetAllEvents())
 			{
-				if (evt.type == EventType.DOWN)
+				if (evt.type == ControlEventType.ButtonPressed)
 				{
 					switch (evt.button)
 					{
@@ -32,7 +32,7 @@ namespace FrogSplat.Screens
 						// later presses still leave the splash but keep that player.
 						if (!Globals.activePlayerLocked) { Globals.activePlayer = evt.origin; Globals.activePlayerLocked = true; } // The one who pressed start is now the active player
 						Globals.screens.ChangeScreen("MainMenu");
-                        Globals.audio.StartMusic();
+                        Globals.audio.StartMusic(0);
 						break;
                     default:
                         break;
@@ -44,13 +44,13 @@ namespace FrogSplat.Screens
 
 		public override void Draw(GameTime gameTime)
 		{
-			Globals.graphics.GraphicsDevice.Clear(Microsoft.Xna.Framework.Graphics.Color.Black);
+			Globals.graphics.GraphicsDevice.Clear(Microsoft.Xna.Framework.Color.Black);
 			// Fades in over the first 2 s, holds full, then fades out from 4 s to 5 s; at 4.5 s
 			// alpha is 0.5.
 			float c = Math.Min(1, screenTime / 2);
 			if (screenTime > 4)
 				c = Math.Max(0, 5f - screenTime);
-			Microsoft.Xna.Framework.Graphics.Color colour = new Microsoft.Xna.Framework.Graphics.Color(1, 1, 1, c);
+			Microsoft.Xna.Framework.Color colour = new Microsoft.Xna.Framework.Color(1, 1, 1, c);
 			
 			Globals.spriteBatch.Begin();
 			// Origin (310, 360) with position (640, 360) centres the logo on a 1280x720 screen,
