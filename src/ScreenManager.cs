@@ -135,7 +135,7 @@ namespace FrogSplat
 
         public void PostDraw()
         {
-            Globals.spriteBatch.Begin();
+            Globals.spriteBatch.Begin(SpriteSortMode.Deferred, BlendState.NonPremultiplied);
 
             // Draws the scene once at half alpha first, underneath the distorted copy drawn next.
             Globals.spriteBatch.Draw(renderTarget,// source texture
@@ -143,7 +143,7 @@ namespace FrogSplat
                                     new Color(1f, 1f, 1f, .5f));
             Globals.spriteBatch.End();
 
-            Globals.spriteBatch.Begin(SpriteSortMode.Deferred, BlendState.AlphaBlend, null, null, null, distortEffect);
+            Globals.spriteBatch.Begin(SpriteSortMode.Deferred, BlendState.NonPremultiplied, null, null, null, distortEffect);
             
             // Binds the distortion map to sampler 1 through the effect's texture parameter;
             // sampler 0 gets the texture drawn by SpriteBatch.

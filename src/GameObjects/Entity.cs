@@ -359,7 +359,7 @@ namespace FrogSplat.GameObjects
             // where everyone has zero kills.
             int maxKills = Globals.players.OrderByDescending(player => player.kills).ToArray()[0].kills;
 
-            Globals.spriteBatch.Begin();
+            Globals.spriteBatch.Begin(SpriteSortMode.Deferred, BlendState.NonPremultiplied);
 
             // The sprite sheet is four frames wide, and rows are animations of the same square
             // size.

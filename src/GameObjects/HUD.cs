@@ -58,7 +58,7 @@ namespace FrogSplat.GameObjects
 
         public void Draw(List<Player> players)
         {
-            Globals.spriteBatch.Begin();
+            Globals.spriteBatch.Begin(SpriteSortMode.Deferred, BlendState.NonPremultiplied);
 
             if (Globals.options.showDateInGame)
             {

@@ -1017,7 +1017,7 @@ namespace FrogSplat.GameObjects
 
             // DrawDistort opens and closes its own sprite batch, so it must not be called inside
             // another Begin/End pair.
-            Globals.spriteBatch.Begin();
+            Globals.spriteBatch.Begin(SpriteSortMode.Deferred, BlendState.NonPremultiplied);
             SpriteEffects effects = new SpriteEffects();
             if (entity.facingRight) effects = SpriteEffects.FlipHorizontally;
 

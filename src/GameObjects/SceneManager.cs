@@ -225,7 +225,7 @@ namespace FrogSplat.GameObjects
             Color colour2 = new Color(1f, 1f, 1f, seasonFrac);
             
 
-            Globals.spriteBatch.Begin();
+            Globals.spriteBatch.Begin(SpriteSortMode.Deferred, BlendState.NonPremultiplied);
             Globals.spriteBatch.Draw(Globals.data.worldOne[ssn_i, 0, grassAnim], Vector2.Zero, Color.White);
             Globals.spriteBatch.Draw(Globals.data.worldOne[ssn_j, 0, grassAnim], Vector2.Zero, colour2);
 
@@ -309,7 +309,7 @@ namespace FrogSplat.GameObjects
             Color colour1 = new Color(1f, 1f, 1f, 1 - seasonFrac);
             Color colour2 = new Color(1f, 1f, 1f, seasonFrac);
 
-            Globals.spriteBatch.Begin();
+            Globals.spriteBatch.Begin(SpriteSortMode.Deferred, BlendState.NonPremultiplied);
             Globals.spriteBatch.Draw(Globals.data.worldOne[ssn_i, 2, 0], Vector2.Zero, colour1);
             Globals.spriteBatch.Draw(Globals.data.worldOne[ssn_j, 2, 0], Vector2.Zero, colour2);
             
@@ -387,7 +387,7 @@ namespace FrogSplat.GameObjects
         public void DrawDistort()
         {
             
-            Globals.spriteBatch.Begin();
+            Globals.spriteBatch.Begin(SpriteSortMode.Deferred, BlendState.NonPremultiplied);
             //draw fire
             foreach (Fire f in fires)
             {

@@ -112,7 +112,7 @@ namespace FrogSplat.Screens
 
         private void DrawScoreLimit()
         {
-            Globals.spriteBatch.Begin();
+            Globals.spriteBatch.Begin(SpriteSortMode.Deferred, BlendState.NonPremultiplied);
             Globals.spriteBatch.Draw(Globals.data.I_G_LimitUI, new Vector2(445, -10),
                 new Color(1.0f, 1.0f, 1.0f, 0.5f));
             string score = killLimit.ToString() + " points to win";
@@ -128,7 +128,7 @@ namespace FrogSplat.Screens
 
         private void DrawTimer()
         {
-            Globals.spriteBatch.Begin();
+            Globals.spriteBatch.Begin(SpriteSortMode.Deferred, BlendState.NonPremultiplied);
             Globals.spriteBatch.Draw(Globals.data.I_G_LimitUI, new Vector2(445, -10),
                 new Color(1.0f, 1.0f, 1.0f, 0.5f));
             // Splits seconds into minutes and seconds, e.g. 125.7 gives "02:05 left".
@@ -195,7 +195,7 @@ namespace FrogSplat.Screens
 
         private void ShowPause()
         {
-            Globals.spriteBatch.Begin();
+            Globals.spriteBatch.Begin(SpriteSortMode.Deferred, BlendState.NonPremultiplied);
             Globals.spriteBatch.Draw(Globals.data.pause, new Vector2(490, 210),
                 new Color(1.0f, 1.0f, 1.0f, 1f));
             Globals.spriteBatch.End();
@@ -203,7 +203,7 @@ namespace FrogSplat.Screens
 
         private void ShowResults()
         {
-            Globals.spriteBatch.Begin();
+            Globals.spriteBatch.Begin(SpriteSortMode.Deferred, BlendState.NonPremultiplied);
             Globals.spriteBatch.Draw(Globals.data.white, new Rectangle(0, 0, 1280, 720),
                 new Color(0f, 0f, 0f, 0.75f));
             Globals.spriteBatch.Draw(Globals.data.results, new Vector2(385, 221),
@@ -221,7 +221,7 @@ namespace FrogSplat.Screens
                 }
             }
 
-            Globals.spriteBatch.Begin();
+            Globals.spriteBatch.Begin(SpriteSortMode.Deferred, BlendState.NonPremultiplied);
             Globals.spriteBatch.Draw(Globals.data.gameOver, new Vector2(450, 500),
                 Color.White);
             // Counts down 3, 2, 1 while skipping is not yet allowed, e.g. resTime 1.4 shows 2.
@@ -457,7 +457,7 @@ namespace FrogSplat.Screens
                 }
             }
 
-            Globals.spriteBatch.Begin();
+            Globals.spriteBatch.Begin(SpriteSortMode.Deferred, BlendState.NonPremultiplied);
             Globals.spriteBatch.Draw(Globals.data.white, new Rectangle(0, 0, 1280, 720),
                 new Color(0f, 0f, 0f, 0.75f - 0.75f * (float)Globals.time.timeScale));
             Globals.spriteBatch.End();

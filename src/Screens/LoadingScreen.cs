@@ -55,7 +55,7 @@ namespace FrogSplat.Screens
         public override void Draw(GameTime gameTime)
         {
             Globals.graphics.GraphicsDevice.Clear(Color.Black);
-            Globals.spriteBatch.Begin();
+            Globals.spriteBatch.Begin(SpriteSortMode.Deferred, BlendState.NonPremultiplied);
             Globals.spriteBatch.Draw(Globals.data.Loading, Vector2.Zero, Color.White);
             
             Globals.spriteBatch.End();

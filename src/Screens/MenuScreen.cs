@@ -950,7 +950,7 @@ namespace FrogSplat.Screens
 
         public override void Draw(GameTime gameTime)
         {
-            Globals.spriteBatch.Begin();
+            Globals.spriteBatch.Begin(SpriteSortMode.Deferred, BlendState.NonPremultiplied);
             // The background moves opposite to position, so increasing position pans the view
             // across the menu sheet.
             Globals.spriteBatch.Draw(Globals.data.I_Menu, -position, Color.White);

@@ -69,7 +69,7 @@ namespace FrogSplat.Screens
 
             if (Guide.IsTrialMode)
             {
-                Globals.spriteBatch.Begin();
+                Globals.spriteBatch.Begin(SpriteSortMode.Deferred, BlendState.NonPremultiplied);
 
                 Globals.spriteBatch.Draw(Globals.data.I_BuyMe, Vector2.Zero, Color.White);
 

@@ -1,6 +1,7 @@
 using System;
 using System.Linq;
 using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
 
 namespace FrogSplat.Screens
@@ -52,7 +53,7 @@ namespace FrogSplat.Screens
 				c = Math.Max(0, 5f - screenTime);
 			Microsoft.Xna.Framework.Color colour = new Microsoft.Xna.Framework.Color(1, 1, 1, c);
 			
-			Globals.spriteBatch.Begin();
+			Globals.spriteBatch.Begin(SpriteSortMode.Deferred, BlendState.NonPremultiplied);
 			// Origin (310, 360) with position (640, 360) centres the logo on a 1280x720 screen,
 			// given a 620x720 image.
 			Globals.spriteBatch.Draw(Globals.data.I_Logo, new Vector2(640, 360), null, colour, 0, new Vector2(310, 360), 1, 0, 0);

@@ -132,7 +132,7 @@ namespace FrogSplat.GameObjects.PowerUps
             bool drawBegan = false;
             try
             {
-                Globals.spriteBatch.Begin();
+                Globals.spriteBatch.Begin(SpriteSortMode.Deferred, BlendState.NonPremultiplied);
                 drawBegan = true;
             }
             catch (Exception) { }
