@@ -42,9 +42,11 @@ namespace FrogSplat.Tests
             }
         }
 
-        public GameHost() { Start(); }
+        private readonly ManualResetEventSlim exited = new ManualResetEventSlim();
+        private bool closing;
+        private int exitRequests;
 
-        private void Start()
+        public GameHost()
         {
             var started = new ManualResetEventSlim();
             thread = new Thread(() =>
@@ -52,10 +54,14 @@ namespace FrogSplat.Tests
                 using (Game = new Game1())
                 {
                     Game.Components.Add(new Driver(this));
+                    // The one game serves every test: its exit is counted, and held back until the end.
+                    Game.Exiting += (sender, e) => { exitRequests++; e.Cancel = !closing; };
                     work.Enqueue(started.Set);
                     Game.Run();
                 }
+                exited.Set();
             });
+            thread.IsBackground = true;
             thread.Start();
             Assert.True(started.Wait(TimeSpan.FromSeconds(60)), "the game did not start");
         }
@@ -63,8 +69,6 @@ namespace FrogSplat.Tests
         /// <summary>Runs f inside the game's next frame and hands back its result.</summary>
         public T Run<T>(Func<T> f)
         {
-            if (!thread.IsAlive)
-                Start();
             T result = default(T);
             Exception error = null;
             var done = new ManualResetEventSlim();
@@ -86,7 +90,7 @@ namespace FrogSplat.Tests
         {
             long target = Interlocked.Read(ref frame) + n;
             var deadline = DateTime.UtcNow.AddSeconds(30);
-            while (Interlocked.Read(ref frame) < target && DateTime.UtcNow < deadline && thread.IsAlive)
+            while (Interlocked.Read(ref frame) < target && DateTime.UtcNow < deadline && !exited.IsSet)
                 Thread.Sleep(1);
         }
 
@@ -102,8 +106,8 @@ namespace FrogSplat.Tests
             return false;
         }
 
-        /// <summary>Waits for the game loop to end, as it does after Game.Exit.</summary>
-        public bool Exited(double seconds) { return thread.Join(TimeSpan.FromSeconds(seconds)); }
+        /// <summary>How often the game has asked to exit (Game.Exit), so far.</summary>
+        public int ExitRequests { get { Frames(2); return exitRequests; } }
 
         private static int SdlKeycode(Keys key)
         {
@@ -147,7 +151,7 @@ namespace FrogSplat.Tests
             var old = Console.Out;
             var writer = new StringWriter();
             Console.SetOut(writer);
-            try { Run(a); }
+            try { a(); }
             finally { Console.SetOut(old); }
             return writer.ToString();
         }
@@ -170,11 +174,9 @@ namespace FrogSplat.Tests
 
         public void Dispose()
         {
-            if (thread.IsAlive)
-            {
-                Run(() => Game.Exit());
-                thread.Join(TimeSpan.FromSeconds(10));
-            }
+            closing = true;
+            Run(() => Game.Exit());
+            exited.Wait(TimeSpan.FromSeconds(10));
         }
     }
 }
