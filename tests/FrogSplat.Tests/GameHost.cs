@@ -29,7 +29,11 @@ namespace FrogSplat.Tests
         private delegate int PushEventFn(byte[] sdlEvent);
         private static PushEventFn pushEvent;
 
-        private class Driver : GameComponent
+        /// <summary>
+        /// Runs the queued work at the start of each update, and counts frames by their draws: one a
+        /// pass of the game loop, which reads SDL's events once.
+        /// </summary>
+        private class Driver : DrawableGameComponent
         {
             private readonly GameHost host;
             public Driver(GameHost host) : base(host.Game) { this.host = host; }
@@ -38,8 +42,8 @@ namespace FrogSplat.Tests
                 Action action;
                 while (host.work.TryDequeue(out action))
                     action();
-                Interlocked.Increment(ref host.frame);
             }
+            public override void Draw(GameTime gameTime) { Interlocked.Increment(ref host.frame); }
         }
 
         private readonly ManualResetEventSlim exited = new ManualResetEventSlim();

@@ -46,7 +46,9 @@ namespace FrogSplat.Tests
                 Globals.activePlayer = PlayerIndex.One;
                 Globals.activePlayerLocked = true;
                 Globals.screens.ChangeScreen("MainMenu");
-                Globals.controls.GetAllEvents();
+                // As the game leaves a match: the seats cleared.
+                Globals.players.Clear();
+                Globals.powerUpManager.ResetFlyList();
             });
             Host.Frames(2);
         }
@@ -69,12 +71,12 @@ namespace FrogSplat.Tests
         {
             Host.Run(() =>
             {
+                Globals.screens.ChangeScreen("Loading");
                 for (int i = 0; i < 4; i++)
                     Globals.options.playerActive[i] = humans.Contains(i);
                 Globals.options.numAI = bots;
                 Globals.players.Clear();
                 Globals.powerUpManager.ResetFlyList();
-                Globals.screens.ChangeScreen("Loading");
             });
             Assert.True(Host.WaitUntil(() => Globals.screens.screen == "Game", 30));
             Host.Run(() => Globals.time.gameTime = 3);

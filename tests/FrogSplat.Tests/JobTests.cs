@@ -216,5 +216,208 @@ namespace FrogSplat.Tests
             Host.Press(Keys.A);
             Assert.Equal(exits + 1, Host.ExitRequests);
         }
+
+        [Fact]
+        public void Job10_Buy_TheMenuAsksTheGuide()
+        {
+            OpenMenu();
+            Host.Press(Keys.Up);
+            Assert.Equal("Buy", MenuField("selectedButton").ToString());
+            Assert.Contains("sign-in", Host.GuideOutput(() => Host.Press(Keys.A)));
+        }
+
+        [Fact]
+        public void Job11_LoadAMatch_FreeSeatsFilledByBots()
+        {
+            OpenMenu();
+            Host.Press(Keys.A);
+            Host.Press(Keys.Enter);
+            Assert.Equal(2, Host.Run(() => Globals.options.numAI));
+            Host.Press(Keys.A);
+            Assert.True(Host.WaitUntil(() => Globals.screens.screen == "Game", 30));
+            Host.Run(() =>
+            {
+                Assert.NotNull(Globals.data.worldOnecollisionMask);
+                Assert.Equal(4, Globals.players.Count);
+                Assert.False(P(0).isComputerControlled);
+                Assert.True(P(1).isComputerControlled && P(2).isComputerControlled);
+                Assert.Equal(new[] { true, true, true, false }, Globals.options.playerActive);
+                Assert.Equal(Globals.data.worldOnecollisionMask.GetStartLoctionFromIndex(0), P(0).Position);
+            });
+        }
+
+        [Fact]
+        public void Job12_PlayAMatch_ArrowsRunAJumpsFrogsStandOnTheLevel()
+        {
+            StartMatch(1, 0);
+            Host.Run(() => { Place(0, 300, 500); Place(1, 1150, 500); Globals.time.gameTime = 0; });
+            Host.Frames(20);
+            Assert.Equal(500f, Host.Run(() => P(0).Position.Y));       // the countdown holds everyone
+            Host.Run(() => Globals.time.gameTime = 3);
+            Assert.True(Host.WaitUntil(() => P(0).entity.entityState == EntityState.OnGround, 5));
+            float ground = Host.Run(() => P(0).Position.Y);
+            Assert.InRange(ground, 520, 530);                            // on the ground at y 560
+            Host.Press(Keys.A);
+            Assert.True(Host.Run(() => P(0).Position.Y) < ground - 20, "A jumps");
+            Assert.True(Host.WaitUntil(() => P(0).entity.entityState == EntityState.OnGround && P(0).Position.Y < ground - 100, 3), "and lands on the left branch");
+            float x = Host.Run(() => P(0).Position.X);
+            Host.Press(Keys.Right, 5);
+            Assert.True(Host.Run(() => P(0).Position.X) > x + 10, "Right runs");
+        }
+
+        [Fact]
+        public void Job13_Seasons_TheDateAdvancesAndTheMusicFollows()
+        {
+            StartMatch(1, 0);
+            Host.Run(() => { Globals.options.seasonTime = 15; Globals.time.timeScale = 8; });
+            Date start = Host.Run(() => Scene.date);
+            Assert.Equal(Month.December, start.month);
+            Assert.True(Host.WaitUntil(() => Scene.season == Season.Spring, 10), "winter gives way to spring");
+            Host.Run(() =>
+            {
+                Assert.Equal(Month.March, Scene.date.month);
+                var music = (Cue[])GameHost.Field(Globals.audio, "seasonMusic");
+                Assert.True(music[3].GetVariable("Volume") > music[1].GetVariable("Volume"));
+            });
+        }
+
+        [Fact]
+        public void Job14_PowerUpFlies_TrialFrostSlowsAndStopsJumps()
+        {
+            StartMatch(1, 0);
+            Host.Run(() =>
+            {
+                Place(0, 640, -3000);       // out of the flies' way while they spawn
+                Place(1, 640, -3000);
+                Globals.powerUpManager.ResetFlyList();
+                GameHost.SetField(Globals.powerUpManager, "currentSeason", Season.Autumn);
+            });
+            Host.Frames(2);
+            Host.Run(() =>
+            {
+                var flies = Globals.powerUpManager.Flies;
+                Assert.Equal(8, flies.Count(f => f.PowerUpType == PowerupType.Frost));
+                Assert.All(flies, f => Assert.Contains(f.PowerUpType, new[] { PowerupType.Frost, PowerupType.None }));
+                var frost = flies.First(f => f.PowerUpType == PowerupType.Frost);
+                P(0).entity.position = frost.Position;
+            });
+            Host.Frames(2);
+            Assert.Equal(PowerupType.Frost, Host.Run(() => P(0).PowerUp));
+            Host.Run(() => { Place(0, 300, 520); Place(1, 1150, 520); });
+            Assert.True(Host.WaitUntil(() => P(0).entity.entityState == EntityState.OnGround, 5));
+            Host.Press(Keys.A);
+            Host.Run(() => { Assert.Equal(EntityState.OnGround, P(0).entity.entityState); Assert.True(P(0).entity.horizontalSpeed < 50); });
+        }
+
+        [Fact]
+        public void Job15_Bots_ChaseAndJump()
+        {
+            StartMatch(3, 0);
+            Host.Run(() => { Place(0, 100, 520); P(0).kills = 5; });
+            var before = Host.Run(() => Globals.players.Skip(1).Select(p => p.Position).ToArray());
+            bool jumped = false;
+            for (int i = 0; i < 60 && !jumped; i++)
+                jumped = Host.Run(() => Globals.players.Skip(1).Any(p => p.entity.velocity.Y > 100));
+            var after = Host.Run(() => Globals.players.Skip(1).Select(p => p.Position).ToArray());
+            Assert.True(jumped, "a bot jumps");
+            Assert.True(before.Zip(after, (b, a) => b != a).All(moved => moved), "every bot moves");
+        }
+
+        [Fact]
+        public void Job16_Pause_StartPausesStartOrBResumesBackLeaves()
+        {
+            StartMatch(1, 0);
+            Host.Press(Keys.Enter);
+            Assert.True(Host.Run(() => Match.isPaused));
+            Vector2 held = Host.Run(() => P(1).Position);
+            Host.Frames(10);
+            Assert.Equal(held, Host.Run(() => P(1).Position));
+            Host.Press(Keys.Enter);
+            Assert.False(Host.Run(() => Match.isPaused));
+            Host.Press(Keys.Enter);
+            Host.Press(Keys.B);
+            Assert.False(Host.Run(() => Match.isPaused));
+            Host.Press(Keys.Enter);
+            ControlsTests.SendButton(Host, PlayerIndex.One, Buttons.Back);
+            Host.Run(() =>
+            {
+                Assert.Equal("MainMenu", Globals.screens.screen);
+                Assert.Empty(Globals.players);
+                Assert.DoesNotContain(true, Globals.options.playerActive);
+            });
+        }
+
+        [Fact]
+        public void Job17_EndAndResults_AStompToTheKillLimitThenThePodium()
+        {
+            Host.Run(() => Globals.options.killLimit = 1);
+            StartMatch(1, 0);
+            Host.Run(() =>
+            {
+                Place(1, 640, 500);
+                Place(0, 640, 440);
+                P(0).entity.velocity.Y = -400;
+            });
+            Assert.True(Host.WaitUntil(() => Match.gameFinished, 10), "the round ends in slow motion");
+            Host.Run(() =>
+            {
+                Assert.Equal(1, P(0).kills);
+                Assert.Equal(new Vector2(640, 265), P(0).Position);        // first on the podium
+                Assert.Equal(1.0, Globals.time.timeScale);
+            });
+            Host.Press(Keys.A);
+            Host.Run(() => { Assert.Equal("MainMenu", Globals.screens.screen); Assert.Empty(Globals.players); });
+        }
+
+        [Fact]
+        public void Job18_DistortionPass_AnAuraShiftsThePicture()
+        {
+            StartMatch(1, 0);
+            Host.Run(() => Scene.NewAura(new Vector2(640, 360), Globals.data.I_G_RespawnAura, Globals.data.I_G_RespawnAuraD, Color.White, 1.0f, 0.3f));
+            Host.Frames(10);
+            var map = Host.Run(() =>
+            {
+                var pixels = new Color[1280 * 720];
+                Globals.screens.distortMap.GetData(pixels);
+                return new[] { pixels[360 * 1280 + 640], pixels[10 * 1280 + 640] };
+            });
+            Assert.NotEqual(map[1], map[0]);
+            Assert.Equal(new Color(127, 127, 127), map[1]);
+        }
+
+        [Fact]
+        public void Job19_Sound_EffectsPlayWithPitchVariety()
+        {
+            StartMatch(1, 0);
+            var effects = new[] { "jump", "squish", "fire", "respawn", "poison", "freeze", "powerup", "shootpoison" };
+            Host.Run(() =>
+            {
+                var engine = (AudioEngine)GameHost.Field(Globals.audio, "engine");
+                var active = (System.Collections.Generic.List<Cue>)GameHost.Field(engine, "ActiveCues");
+                foreach (var name in effects)
+                    Globals.audio.PlaySound(name, 0.5f);
+                var played = active.Where(c => effects.Contains(c.Name)).ToList();
+                Assert.Equal(effects.Length, played.Select(c => c.Name).Distinct().Count());
+                Assert.All(played, c => Assert.InRange(c.GetVariable("PitchBend"), -0.25f, 0.25f));
+                Assert.All(played, c => Assert.Equal(100f, c.GetVariable("Volume")));
+                Assert.Contains(played, c => c.GetVariable("PitchBend") != 0);
+            });
+        }
+
+        [Fact]
+        public void Job20_KeyboardAndPads_KeysReachTheirPadsEnterTogglesFullScreen()
+        {
+            Host.Run(() => Globals.screens.ChangeScreen("Default_Screen"));
+            Host.Press(Keys.T);
+            Host.Run(() =>
+            {
+                var events = Globals.controls.GetEvents(PlayerIndex.Four);
+                Assert.Equal(Buttons.A, Assert.Single(events).button);
+            });
+            Host.Press(Keys.Enter);
+            Assert.True(Host.Run(() => Globals.graphics.IsFullScreen));
+            Host.Press(Keys.Enter);
+            Assert.False(Host.Run(() => Globals.graphics.IsFullScreen));
+        }
     }
 }
