@@ -107,6 +107,7 @@ namespace FrogSplat
             // The pitch bend is uniform in [-variedness/2, +variedness/2), so 0 gives no
             // variation.
             cue.SetVariable("PitchBend", (float)Globals.random.NextDouble() * variedness - variedness / 2);
+            SetVolume(cue, 1);
             cue.Play();
         }
 

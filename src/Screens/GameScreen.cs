@@ -66,6 +66,7 @@ namespace FrogSplat.Screens
             Globals.time.frozen = false;
             slowDown = false;
             waitTime = 0.0f;
+            resTime = 0.0f;
 
             // Reaches the world through the global game screen rather than this instance's field,
             // so this only resets this world if this object is the registered "Game" screen.

@@ -141,11 +141,13 @@ namespace FrogSplat.Tests
         }
 
         /// <summary>Holds a key down for a few frames, then lets it go, as a player would.</summary>
-        public void Press(Keys key, int frames = 3)
+        public void Press(Keys key, int frames = 3) { PressTogether(frames, key); }
+
+        public void PressTogether(int frames, params Keys[] keys)
         {
-            Run(() => PushKey(key, true));
+            Run(() => { foreach (var key in keys) PushKey(key, true); });
             Frames(frames);
-            Run(() => PushKey(key, false));
+            Run(() => { foreach (var key in keys) PushKey(key, false); });
             Frames(3);
         }
 

@@ -185,19 +185,19 @@ namespace FrogSplat.Tests
         }
 
         [Fact]
-        public void Job08_Help_SixTabsSwitchedLeftAndRight()
+        public void Job08_Help_SixTabsSwitchedByTheTriggers()
         {
             OpenMenu();
             Host.Press(Keys.Down);
             Host.Press(Keys.Down);
             Host.Press(Keys.A);
             Assert.Equal("Help", MenuField("menu").ToString());
-            Host.Press(Keys.Right);
-            int tab = (int)MenuField("helpScreen");
-            Assert.InRange(tab, 2, 6);
-            Assert.True(Host.WaitUntil(() => ((float[])GameHost.Field(Menu, "helpTab"))[tab - 1] > 0.9f, 3), "the chosen tab comes down");
-            Host.Press(Keys.Left);
-            Assert.NotEqual(tab, (int)MenuField("helpScreen"));
+            ControlsTests.SendButton(Host, PlayerIndex.One, Buttons.RightTrigger);
+            Assert.Equal(2, (int)MenuField("helpScreen"));
+            Assert.True(Host.WaitUntil(() => ((float[])GameHost.Field(Menu, "helpTab"))[1] > 0.9f, 3), "the chosen tab comes down");
+            ControlsTests.SendButton(Host, PlayerIndex.One, Buttons.LeftTrigger);
+            ControlsTests.SendButton(Host, PlayerIndex.One, Buttons.LeftTrigger);
+            Assert.Equal(6, (int)MenuField("helpScreen"));
         }
 
         [Fact]

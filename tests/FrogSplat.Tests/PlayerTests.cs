@@ -1,0 +1,79 @@
+using Microsoft.Xna.Framework;
+using FrogSplat.GameObjects;
+using FrogSplat.GameObjects.PowerUps;
+using Xunit;
+
+namespace FrogSplat.Tests
+{
+    public class PlayerTests : GameTest
+    {
+        public PlayerTests(GameHost host) : base(host) { }
+
+        [Fact]
+        public void TheFrogOnTopWinsWhicheverOfTheTwoChecks()
+        {
+            StartMatch(1, 0);
+            Host.Run(() =>
+            {
+                Place(0, 640, 500);
+                Place(1, 640, 440);
+                P(1).entity.velocity.Y = -400;     // the bot comes down on the player
+            });
+            Assert.True(Host.WaitUntil(() => P(0).IsDead, 3));
+            Host.Run(() => { Assert.Equal(1, P(1).kills); Assert.False(P(1).IsDead); Assert.Equal(0, P(0).kills); });
+        }
+
+        [Fact]
+        public void FireBeatsNoFireAndTwoFiresPassThrough()
+        {
+            StartMatch(1, 0);
+            Host.Run(() =>
+            {
+                Place(0, 600, 520);
+                Place(1, 620, 520);
+                P(0).ApplyPowerUp(PowerupType.Fire, 6);
+                P(1).ApplyPowerUp(PowerupType.Fire, 6);
+            });
+            Host.Frames(10);
+            Host.Run(() => { Assert.False(P(0).IsDead || P(1).IsDead); P(1).ApplyPowerUp(PowerupType.None, 0); Place(1, 620, 520); Place(0, 600, 520); });
+            Assert.True(Host.WaitUntil(() => P(1).IsDead, 3));
+            Host.Run(() => { Assert.Equal(1, P(0).kills); Assert.False(P(0).IsDead); });
+        }
+
+        [Fact]
+        public void TheDeadRespawnInAQuarterNobodyHolds()
+        {
+            StartMatch(3, 0);
+            Host.Run(() =>
+            {
+                Place(1, 300, 100);      // top left
+                Place(2, 1000, 100);     // top right
+                Place(3, 300, 500);      // bottom left
+                P(0).KillPlayer();
+                P(0).timeTillRespawn = 0.01f;
+            });
+            Assert.True(Host.WaitUntil(() => !P(0).IsDead, 3));
+            Host.Run(() => Assert.True(P(0).Position.X >= 640 && P(0).Position.Y >= 360, "the bottom right quarter"));
+        }
+
+        [Fact]
+        public void WinterGroundIsSlippery()
+        {
+            float Slide(bool winter)
+            {
+                StartMatch(1, 0);
+                Host.Run(() =>
+                {
+                    Globals.options.SouthernHemisphere = !winter;     // the match starts in northern winter
+                    Place(1, 1150, 520);
+                    Place(0, 300, 527);
+                    P(0).entity.entityState = EntityState.OnGround;
+                    P(0).entity.velocity.X = -300;                   // running right
+                });
+                Host.Frames(20);
+                return Host.Run(() => P(0).Position.X) - 300;
+            }
+            Assert.True(Slide(true) > 2 * Slide(false));
+        }
+    }
+}
