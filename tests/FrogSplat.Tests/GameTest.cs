@@ -36,6 +36,14 @@ namespace FrogSplat.Tests
         protected static SceneManager Scene { get { return Globals.screens.game.world.sceneManager; } }
         protected static Player P(int i) { return Globals.players[i]; }
 
+        /// <summary>The colour at (x, y) of a screen-sized render target, read inside a frame.</summary>
+        protected static Color Pixel(Microsoft.Xna.Framework.Graphics.RenderTarget2D target, int x, int y)
+        {
+            var pixels = new Color[Globals.SCREEN_WIDTH * Globals.SCREEN_HEIGHT];
+            target.GetData(pixels);
+            return pixels[y * Globals.SCREEN_WIDTH + x];
+        }
+
         /// <summary>A main menu as it is first opened, claimed by pad one.</summary>
         protected void OpenMenu()
         {

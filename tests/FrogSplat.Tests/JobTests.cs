@@ -16,13 +16,6 @@ namespace FrogSplat.Tests
     {
         public JobTests(GameHost host) : base(host) { }
 
-        private Color SceneCentre()
-        {
-            var pixels = new Color[1280 * 720];
-            Globals.screens.renderTarget.GetData(pixels);
-            return pixels[360 * 1280 + 640];
-        }
-
         [Fact]
         public void Job01_Start_OpensTheWindowAndTheSplashLogoFadesInAndOut()
         {
@@ -33,13 +26,13 @@ namespace FrogSplat.Tests
             });
             OpenSplash(true);
             Host.Frames(3);
-            byte early = Host.Run(() => SceneCentre().G);
+            byte early = Host.Run(() => Pixel(Globals.screens.renderTarget, 640, 360).G);
             Host.Run(() => Globals.time.timeScale = 4);
             Func<bool> after(float t) => () => (float)GameHost.Field(Globals.screens.GetScreen("Splashscreen"), "_screenTime") > t;
             Assert.True(Host.WaitUntil(after(2.5f), 10));
-            byte full = Host.Run(() => SceneCentre().G);
+            byte full = Host.Run(() => Pixel(Globals.screens.renderTarget, 640, 360).G);
             Assert.True(Host.WaitUntil(after(4.6f), 10));
-            byte late = Host.Run(() => SceneCentre().G);
+            byte late = Host.Run(() => Pixel(Globals.screens.renderTarget, 640, 360).G);
             Assert.True(Host.WaitUntil(() => Globals.screens.screen == "MainMenu", 10));
             Assert.True(early < full, "the logo fades in");
             Assert.True(late < full, "the logo fades out");
@@ -375,12 +368,7 @@ namespace FrogSplat.Tests
             StartMatch(1, 0);
             Host.Run(() => Scene.NewAura(new Vector2(640, 360), Globals.data.I_G_RespawnAura, Globals.data.I_G_RespawnAuraD, Color.White, 1.0f, 0.3f));
             Host.Frames(10);
-            var map = Host.Run(() =>
-            {
-                var pixels = new Color[1280 * 720];
-                Globals.screens.distortMap.GetData(pixels);
-                return new[] { pixels[360 * 1280 + 640], pixels[10 * 1280 + 640] };
-            });
+            var map = Host.Run(() => new[] { Pixel(Globals.screens.distortMap, 640, 360), Pixel(Globals.screens.distortMap, 640, 10) });
             Assert.NotEqual(map[1], map[0]);
             Assert.Equal(new Color(127, 127, 127), map[1]);
         }

@@ -94,13 +94,9 @@ namespace FrogSplat.Tests
             Host.Frames(3);
             Host.Run(() =>
             {
-                var scene = new Color[1280 * 720];
-                var map = new Color[1280 * 720];
-                Globals.screens.renderTarget.GetData(scene);
-                Globals.screens.distortMap.GetData(map);
-                int at = (int)P(0).Position.Y * 1280 + (int)P(0).Position.X;
-                Assert.True(scene[at].R < 200, "the frog's red hardly shows");
-                Assert.NotEqual(new Color(127, 127, 127), map[at]);
+                int x = (int)P(0).Position.X, y = (int)P(0).Position.Y;
+                Assert.True(Pixel(Globals.screens.renderTarget, x, y).R < 200, "the frog's red hardly shows");
+                Assert.NotEqual(new Color(127, 127, 127), Pixel(Globals.screens.distortMap, x, y));
             });
         }
     }
