@@ -14,8 +14,9 @@ namespace FrogSplat.Tests
             Host.Run(() => { Globals.options.killWin = false; Globals.options.timeLimit = 60; });
             StartMatch(1, 0);
             Host.Run(() => GameHost.SetField(Match, "timeLimit", 0.05f));
-            Assert.True(Host.WaitUntil(() => Match.slowDown, 3));
-            Assert.True(Host.Run(() => Globals.time.timeScale) < 1, "time slows down");
+            double scale = 1;
+            Assert.True(Host.WaitUntil(() => { scale = Globals.time.timeScale; return Match.slowDown; }, 3));
+            Assert.True(scale < 1, "time slows down");
             Assert.True(Host.WaitUntil(() => Match.gameFinished, 10));
             Host.Run(() => Globals.time.timeScale = 8);        // on past the ten seconds
             Assert.True(Host.WaitUntil(() => Globals.screens.screen == "MainMenu", 10));

@@ -25,14 +25,15 @@ namespace FrogSplat.Tests
                 Assert.Equal(720, Globals.graphics.GraphicsDevice.PresentationParameters.BackBufferHeight);
             });
             OpenSplash(true);
-            Host.Frames(3);
-            byte early = Host.Run(() => Pixel(Globals.screens.renderTarget, 640, 360).G);
+            Host.Run(() => Globals.time.timeScale = 0);     // the clock stands still while each moment is drawn
+            byte At(float t)
+            {
+                Host.Run(() => GameHost.SetField(Globals.screens.GetScreen("Splashscreen"), "_sStartTime", Globals.time.time - t));
+                Host.Frames(2);
+                return Host.Run(() => Pixel(Globals.screens.renderTarget, 640, 360).G);
+            }
+            byte early = At(1), full = At(3), late = At(4.6f);
             Host.Run(() => Globals.time.timeScale = 4);
-            Func<bool> after(float t) => () => (float)GameHost.Field(Globals.screens.GetScreen("Splashscreen"), "_screenTime") > t;
-            Assert.True(Host.WaitUntil(after(2.5f), 10));
-            byte full = Host.Run(() => Pixel(Globals.screens.renderTarget, 640, 360).G);
-            Assert.True(Host.WaitUntil(after(4.6f), 10));
-            byte late = Host.Run(() => Pixel(Globals.screens.renderTarget, 640, 360).G);
             Assert.True(Host.WaitUntil(() => Globals.screens.screen == "MainMenu", 10));
             Assert.True(early < full, "the logo fades in");
             Assert.True(late < full, "the logo fades out");
@@ -244,8 +245,9 @@ namespace FrogSplat.Tests
         {
             StartMatch(1, 0);
             Host.Run(() => { Place(0, 300, 500); Place(1, 1150, 500); Globals.time.gameTime = 0; });
-            Host.Frames(20);
-            Assert.Equal(500f, Host.Run(() => P(0).Position.Y));       // the countdown holds everyone
+            float held = 0;
+            Assert.True(Host.WaitUntil(() => { held = P(0).Position.Y; return Globals.time.gameTime > 2; }, 5));
+            Assert.Equal(500f, held);                                    // the countdown holds everyone
             Host.Run(() => Globals.time.gameTime = 3);
             Assert.True(Host.WaitUntil(() => P(0).entity.entityState == EntityState.OnGround, 5));
             float ground = Host.Run(() => P(0).Position.Y);
@@ -298,6 +300,7 @@ namespace FrogSplat.Tests
             Assert.Equal(PowerupType.Frost, Host.Run(() => P(0).PowerUp));
             Host.Run(() => { Place(0, 300, 520); Place(1, 1150, 520); });
             Assert.True(Host.WaitUntil(() => P(0).entity.entityState == EntityState.OnGround, 5));
+            Host.Run(() => Globals.time.timeScale = 0);     // the frost lasts however long the press takes
             Host.Press(Keys.A);
             Host.Run(() => { Assert.Equal(EntityState.OnGround, P(0).entity.entityState); Assert.True(P(0).entity.horizontalSpeed < 50); });
         }
@@ -367,9 +370,8 @@ namespace FrogSplat.Tests
         {
             StartMatch(1, 0);
             Host.Run(() => Scene.NewAura(new Vector2(640, 360), Globals.data.I_G_RespawnAura, Globals.data.I_G_RespawnAuraD, Color.White, 1.0f, 0.3f));
-            Host.Frames(10);
-            var map = Host.Run(() => new[] { Pixel(Globals.screens.distortMap, 640, 360), Pixel(Globals.screens.distortMap, 640, 10) });
-            Assert.NotEqual(map[1], map[0]);
+            Color[] map = null;
+            Assert.True(Host.WaitUntil(() => { map = new[] { Pixel(Globals.screens.distortMap, 640, 360), Pixel(Globals.screens.distortMap, 640, 10) }; return map[0] != map[1]; }, 5));
             Assert.Equal(new Color(127, 127, 127), map[1]);
         }
 

@@ -62,16 +62,18 @@ namespace FrogSplat.Tests
             float Slide(bool winter)
             {
                 StartMatch(1, 0);
-                Host.Run(() =>
+                float start = Host.Run(() =>
                 {
                     Globals.options.SouthernHemisphere = !winter;     // the match starts in northern winter
                     Place(1, 1150, 520);
                     Place(0, 300, 527);
                     P(0).entity.entityState = EntityState.OnGround;
                     P(0).entity.velocity.X = -300;                   // running right
+                    return Globals.time.time;
                 });
-                Host.Frames(20);
-                return Host.Run(() => P(0).Position.X) - 300;
+                float x = 0;
+                Host.WaitUntil(() => { x = P(0).Position.X; return Globals.time.time > start + 0.3f; }, 10);
+                return x - 300;
             }
             Assert.True(Slide(true) > 2 * Slide(false));
         }

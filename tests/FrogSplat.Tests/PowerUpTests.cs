@@ -53,6 +53,7 @@ namespace FrogSplat.Tests
             Host.Run(() => Guide.IsTrialMode = false);
             StartMatch(1, 0);
             Host.Run(() => { Place(0, 300, 520); Place(1, 1150, 520); Globals.powerUpManager.ResetFlyList(); P(0).ApplyPowerUp(PowerupType.Poison, 10); });
+            Host.Run(() => Globals.time.timeScale = 0);     // the clouds stay where they are shot, however long the press takes
             Host.Press(Keys.B);
             Host.Run(() =>
             {
