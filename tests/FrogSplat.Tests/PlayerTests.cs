@@ -57,6 +57,22 @@ namespace FrogSplat.Tests
         }
 
         [Fact]
+        public void ABotWalksOffTheEndOfItsBranchTowardItsTarget()
+        {
+            // The bot's start on a branch, its still target's spot, and the branch's height.
+            foreach (var (bot, target, branch) in new[] {
+                (new Vector2(300, 368), new Vector2(200, 528), 400f),     // left branch, target on the ground
+                (new Vector2(300, 128), new Vector2(200, 528), 160f),     // top left branch, target on the ground
+                (new Vector2(950, 80), new Vector2(1100, 408), 112f) })   // very top branch, target on the right branch
+            {
+                StartMatch(1, 0);
+                float start = Host.Run(() => { Place(0, target.X, target.Y); Place(1, bot.X, bot.Y); return Globals.time.time; });
+                Host.WaitUntil(() => P(1).Position.Y > branch || Globals.time.time > start + 5, 30);
+                Assert.True(Host.Run(() => P(1).Position.Y) > branch, "the bot leaves the branch at " + bot);
+            }
+        }
+
+        [Fact]
         public void WinterGroundIsSlippery()
         {
             float Slide(bool winter)
