@@ -91,6 +91,8 @@ namespace FrogSplat.Tests
         public void AnInvisibleFrogShowsOnlyAsAShimmer()
         {
             StartMatch(1, 0);
+            // The scene outlives a match: an earlier test's fire puffs, orange, may still burn where the frog goes.
+            Assert.True(Host.WaitUntil(() => ((System.Collections.ICollection)GameHost.Field(Scene, "fires")).Count == 0, 5));
             Host.Run(() => { Place(0, 300, 527); Place(1, 1150, 520); P(0).ApplyPowerUp(PowerupType.Invisible, 6); });
             Host.Frames(3);
             Host.Run(() =>
