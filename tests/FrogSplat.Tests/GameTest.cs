@@ -87,7 +87,8 @@ namespace FrogSplat.Tests
                 Globals.powerUpManager.ResetFlyList();
             });
             Assert.True(Host.WaitUntil(() => Globals.screens.screen == "Game", 30));
-            Host.Run(() => Globals.time.gameTime = 3);
+            // The flies that the first season spawned go: a frog placed where one sits would take its power-up.
+            Host.Run(() => { Globals.time.gameTime = 3; Globals.powerUpManager.ResetFlyList(); });
         }
 
         /// <summary>Puts a frog at a spot, still and alive.</summary>

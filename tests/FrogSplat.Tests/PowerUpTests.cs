@@ -91,16 +91,29 @@ namespace FrogSplat.Tests
         public void AnInvisibleFrogShowsOnlyAsAShimmer()
         {
             StartMatch(1, 0);
-            // The scene outlives a match: an earlier test's fire puffs, orange, may still burn where the frog goes.
-            Assert.True(Host.WaitUntil(() => ((System.Collections.ICollection)GameHost.Field(Scene, "fires")).Count == 0, 5));
-            Host.Run(() => { Place(0, 300, 527); Place(1, 1150, 520); P(0).ApplyPowerUp(PowerupType.Invisible, 6); });
-            Host.Frames(3);
+            // No fly is left to take the power-up, and the clock stops: what else the scene draws at the
+            // frog's spot (a new fly's aura, a fire puff) stays as it is, and is read again once the
+            // frog has gone.
             Host.Run(() =>
             {
-                int x = (int)P(0).Position.X, y = (int)P(0).Position.Y;
-                Assert.True(Pixel(Globals.screens.renderTarget, x, y).R < 200, "the frog's red hardly shows");
-                Assert.NotEqual(new Color(127, 127, 127), Pixel(Globals.screens.distortMap, x, y));
+                Globals.time.timeScale = 0;
+                Globals.powerUpManager.ResetFlyList();
+                Place(0, 300, 527);
+                Place(1, 1150, 520);
+                P(0).ApplyPowerUp(PowerupType.Invisible, 6);
             });
+            Host.Frames(3);
+            var spot = Host.Run(() => P(0).Position.ToPoint());
+            Color frog = Host.Run(() =>
+            {
+                Assert.NotEqual(new Color(127, 127, 127), Pixel(Globals.screens.distortMap, spot.X, spot.Y));
+                return Pixel(Globals.screens.renderTarget, spot.X, spot.Y);
+            });
+            Host.Run(() => Place(0, 640, -3000));
+            Host.Frames(3);
+            Color scene = Host.Run(() => Pixel(Globals.screens.renderTarget, spot.X, spot.Y));
+            Assert.True(System.Math.Abs(frog.R - scene.R) + System.Math.Abs(frog.G - scene.G) + System.Math.Abs(frog.B - scene.B) < 30,
+                "the frog's red hardly shows");
         }
     }
 }
