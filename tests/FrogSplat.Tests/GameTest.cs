@@ -84,10 +84,9 @@ namespace FrogSplat.Tests
                     Globals.options.playerActive[i] = humans.Contains(i);
                 Globals.options.numAI = bots;
                 Globals.players.Clear();
-                Globals.powerUpManager.ResetFlyList();
             });
             Assert.True(Host.WaitUntil(() => Globals.screens.screen == "Game", 30));
-            // The flies that the first season spawned go: a frog placed where one sits would take its power-up.
+            // The last match's flies, and those that the first season spawned, go: a frog placed where one sits would take its power-up.
             Host.Run(() => { Globals.time.gameTime = 3; Globals.powerUpManager.ResetFlyList(); });
         }
 

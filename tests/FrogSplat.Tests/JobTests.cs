@@ -283,7 +283,6 @@ namespace FrogSplat.Tests
             {
                 Place(0, 640, -3000);       // out of the flies' way while they spawn
                 Place(1, 640, -3000);
-                Globals.powerUpManager.ResetFlyList();
                 GameHost.SetField(Globals.powerUpManager, "currentSeason", Season.Autumn);
             });
             Host.Frames(2);

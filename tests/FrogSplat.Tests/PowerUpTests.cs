@@ -52,7 +52,7 @@ namespace FrogSplat.Tests
         {
             Host.Run(() => Guide.IsTrialMode = false);
             StartMatch(1, 0);
-            Host.Run(() => { Place(0, 300, 520); Place(1, 1150, 520); Globals.powerUpManager.ResetFlyList(); P(0).ApplyPowerUp(PowerupType.Poison, 10); });
+            Host.Run(() => { Place(0, 300, 520); Place(1, 1150, 520); P(0).ApplyPowerUp(PowerupType.Poison, 10); });
             Host.Run(() => Globals.time.timeScale = 0);     // the clouds stay where they are shot, however long the press takes
             Host.Press(Keys.B);
             Host.Run(() =>
@@ -74,7 +74,6 @@ namespace FrogSplat.Tests
                     Place(0, 640, -3000);
                     Place(1, 640, -3000);
                     Globals.options.SouthernHemisphere = true;          // the match starts in summer
-                    Globals.powerUpManager.ResetFlyList();
                     GameHost.SetField(Globals.powerUpManager, "currentSeason", Season.Spring);
                 });
                 Host.Frames(2);
@@ -91,13 +90,11 @@ namespace FrogSplat.Tests
         public void AnInvisibleFrogShowsOnlyAsAShimmer()
         {
             StartMatch(1, 0);
-            // No fly is left to take the power-up, and the clock stops: what else the scene draws at the
-            // frog's spot (a new fly's aura, a fire puff) stays as it is, and is read again once the
-            // frog has gone.
+            // The clock stops: what else the scene draws at the frog's spot (a new fly's aura, a fire
+            // puff) stays as it is, and is read again once the frog has gone.
             Host.Run(() =>
             {
                 Globals.time.timeScale = 0;
-                Globals.powerUpManager.ResetFlyList();
                 Place(0, 300, 527);
                 Place(1, 1150, 520);
                 P(0).ApplyPowerUp(PowerupType.Invisible, 6);
