@@ -30,7 +30,7 @@ namespace FrogSplat.Tests
         private static PushEventFn pushEvent;
 
         /// <summary>
-        /// Runs the queued work at the start of each update, and counts frames by their draws: one a
+        /// Runs the work queued before each update began, and counts frames by their draws: one a
         /// pass of the game loop, which reads SDL's events once.
         /// </summary>
         private class Driver : DrawableGameComponent
@@ -39,8 +39,9 @@ namespace FrogSplat.Tests
             public Driver(GameHost host) : base(host.Game) { this.host = host; }
             public override void Update(GameTime gameTime)
             {
+                // Only the work queued before this update: what a step queues meanwhile waits for the next frame.
                 Action action;
-                while (host.work.TryDequeue(out action))
+                for (int n = host.work.Count; n > 0 && host.work.TryDequeue(out action); n--)
                     action();
             }
             public override void Draw(GameTime gameTime) { Interlocked.Increment(ref host.frame); }

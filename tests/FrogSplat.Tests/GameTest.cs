@@ -3,6 +3,7 @@ using System.Linq;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.GamerServices;
 using FrogSplat.GameObjects;
+using FrogSplat.GameObjects.PowerUps;
 using FrogSplat.Screens;
 using Xunit;
 
@@ -87,7 +88,14 @@ namespace FrogSplat.Tests
             });
             Assert.True(Host.WaitUntil(() => Globals.screens.screen == "Game", 30));
             // The last match's flies, and those that the first season spawned, go: a frog placed where one sits would take its power-up.
-            Host.Run(() => { Globals.time.gameTime = 3; Globals.powerUpManager.ResetFlyList(); });
+            // A power-up a frog took in the match's first frames goes too: a frost frog is stunned.
+            Host.Run(() =>
+            {
+                Globals.time.gameTime = 3;
+                Globals.powerUpManager.ResetFlyList();
+                foreach (var player in Globals.players)
+                    player.ApplyPowerUp(PowerupType.None, 0);
+            });
         }
 
         /// <summary>Puts a frog at a spot, still and alive.</summary>
