@@ -107,8 +107,9 @@ namespace FrogSplat
                     Globals.graphics.ToggleFullScreen();
                 }
 
-                // Keyboard Controls:
-                injectKeyboardControls();
+                // Keyboard Controls, once a frame:
+                if (i == PlayerIndex.One)
+                    injectKeyboardControls();
 
                 // Stored after the comparisons so the next frame's edges are measured against this
                 // frame.

@@ -57,9 +57,12 @@ namespace FrogSplat
 
         public override void Update(GameTime gameTime)
         {
-            // While frozen, elapsed and tf keep their last values rather than dropping to zero.
+            // While frozen, elapsed and tf are zero, so nothing driven by them moves.
             if (frozen)
+            {
+                _elapsed = _tf = 0;
                 return;
+            }
             
             _elapsed = gameTime.ElapsedGameTime.TotalSeconds * timeScale;
             // tf is the elapsed time measured in 60 Hz frames. A 1/30 s step gives tf = 2.

@@ -104,7 +104,8 @@ namespace FrogSplat.GameObjects
 
         /// <summary>
         /// At each distance, up is tested before down, so ties go upward. The input is returned
-        /// unchanged only when no 0 exists in the column.
+        /// unchanged when no 0 exists in the column, or when it lies outside the image, which reads
+        /// as 0.
         /// </summary>
         public Vector2 FindClosestVerticalPosition(Vector2 position)
         {
@@ -118,6 +119,9 @@ namespace FrogSplat.GameObjects
 
             int distance = 0;
             int direction = 1;
+
+            if (x < 0 || x >= _width || y < 0 || y >= _height)
+                return position;
 
             for (distance = 0; true; distance++)
             {
@@ -162,6 +166,9 @@ namespace FrogSplat.GameObjects
 
             int distance = 0;
             int found_direction = 1;
+
+            if (x < 0 || x >= _width || y < 0 || y >= _height)
+                return position;
 
             for (distance = 0; true; distance++)
             {

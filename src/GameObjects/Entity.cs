@@ -50,7 +50,7 @@ namespace FrogSplat.GameObjects
             // Acceleration points along -Y. Because position is updated by subtracting velocity,
             // positive velocity.Y moves the entity up the screen and gravity pulls it down.
             this.acceleration = -Vector2.UnitY;
-            this.entityTexture = Globals.data.playerSprite[0];
+            this.entityTexture = Globals.data.playerSprite[(int)index];
             this.gravity = 1300;
             verticalSpeed = 880;
             horizontalSpeed = initialHorizontalSpeed = 230;
@@ -363,7 +363,7 @@ namespace FrogSplat.GameObjects
 
             // The sprite sheet is four frames wide, and rows are animations of the same square
             // size.
-            int dim = (Globals.data.playerSprite[(int)playerNum].Width / 4);
+            int dim = (entityTexture.Width / 4);
 
             if (Globals.screens.game.world.sceneManager.season == Season.Winter && !buttonPressed && (int)frame == 0 && animation == 0)
                 frame = 0;
@@ -378,7 +378,7 @@ namespace FrogSplat.GameObjects
                 spr = SpriteEffects.FlipHorizontally;
             if (Globals.players[(int)playerNum].IsDead)
                 colour.A= 100;
-            Globals.spriteBatch.Draw(Globals.data.playerSprite[(int)playerNum], pos, source, colour, rotation, new Vector2(width / 2, height / 2), scale, spr, 0);
+            Globals.spriteBatch.Draw(entityTexture, pos, source, colour, rotation, new Vector2(width / 2, height / 2), scale, spr, 0);
 
             // Invisible players draw their body but no crown, arrow or label, so they can't be
             // tracked.

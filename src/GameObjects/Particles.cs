@@ -200,9 +200,9 @@ namespace FrogSplat.GameObjects
                 alpha = 0;
             }
 
-            // Velocity is added after the reset to oposition, so it shifts the particle by one
-            // frame's step only and does not build up.
-            position += velocity * Globals.time.elapsed;
+            // Velocity moves the point the particle wafts around, so it builds up from frame to
+            // frame; this frame's step shows from the next update.
+            oposition += velocity * Globals.time.elapsed;
         }
     }
 }

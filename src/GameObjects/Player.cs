@@ -205,13 +205,11 @@ namespace FrogSplat.GameObjects
             }
             else
             {
-                // Respawn counts down from 3, so this window covers the first half second after a
-                // death. Vibration ramps from 1 at 3.0 down to 0 at 2.5, for example 0.5 at 2.75.
-                if (timeTillRespawn > 2.5f && timeTillRespawn < 3.0f)
+                // Respawn counts down from 3. Vibration ramps from 1 at 3.0 down to 0 at 2.5, for
+                // example 0.5 at 2.75, and stays 0 until the respawn.
+                if (timeTillRespawn > 0 && timeTillRespawn < 3.0f)
                 {
-                    // Once the timer drops below 2.5 this block no longer runs, so SetVibration is
-                    // never called with zero here.
-                    float vib = (timeTillRespawn - 2.5f) * 2;
+                    float vib = Math.Max((timeTillRespawn - 2.5f) * 2, 0);
                     GamePad.SetVibration(playerNumber, vib, vib);
                 }
             }
@@ -417,9 +415,11 @@ namespace FrogSplat.GameObjects
             float playerDist    = -1;
             int kills           = 0;
 
-            // closestPlayerIndex, targetPlayerIndex and avoidPlayerIndex are written only when a
-            // qualifying player is found, so each keeps its value from earlier frames otherwise.
+            // closestPlayerIndex and targetPlayerIndex are written only when a qualifying player is
+            // found, so each keeps its value from earlier frames otherwise. avoidPlayerIndex starts
+            // at this frog, which means no one to avoid.
             aiInfo.myPlayerIndex = (int)this.playerNumber;
+            aiInfo.avoidPlayerIndex = aiInfo.myPlayerIndex;
 
             for (int n = 0; n < Globals.players.Count; n++)
             {

@@ -408,10 +408,11 @@ namespace FrogSplat.GameObjects
             foreach (Aura a in auras)
             {
                 Vector2 originA = new Vector2(a.tex.Width, a.tex.Height) / 2;
-                // This changes the aura's own stored colour, so alpha keeps dividing by 3 on every
-                // call to DrawDistort. It also affects the colour used in later DrawBack passes.
-                a.colour.A /= 3;
-                Globals.spriteBatch.Draw(a.dtex, a.position, null, a.colour, 0f, originA, a.scale, SpriteEffects.None, 0);
+                // The distortion uses a third of the aura's alpha, on a copy of its colour, so the
+                // stored colour drawn by DrawBack is left as it is.
+                Color colourD = a.colour;
+                colourD.A /= 3;
+                Globals.spriteBatch.Draw(a.dtex, a.position, null, colourD, 0f, originA, a.scale, SpriteEffects.None, 0);
             }
 
             Globals.spriteBatch.End();

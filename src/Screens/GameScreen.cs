@@ -244,10 +244,10 @@ namespace FrogSplat.Screens
 
         private void CalculateResultsPositions()
         {
-            // The ranking is a deferred LINQ query, so each ElementAt and Count below sorts the
-            // list again; because OrderByDescending is stable, tied players keep their player
-            // order.
-            playerRanks = Globals.players.OrderByDescending(playerMob => playerMob.kills);
+            // Only the players in the match are ranked. The ranking is a deferred LINQ query, so
+            // each ElementAt and Count below sorts the list again; because OrderByDescending is
+            // stable, tied players keep their player order.
+            playerRanks = Globals.players.Where(playerMob => Globals.options.playerActive[(int)playerMob.PlayerNumber]).OrderByDescending(playerMob => playerMob.kills);
             // Fixed podium spots for first, second and third; fourth place is drawn upside down
             // below the others.
             playerRanks.ElementAt(0).SetResultPosition(new Vector2(640, 265));
@@ -256,8 +256,7 @@ namespace FrogSplat.Screens
             playerRanks.ElementAt(1).SetResultPosition(new Vector2(560, 320));
             playerRanks.ElementAt(1).rotation = 0.0f;
             playerRanks.ElementAt(1).scale = 1.0f;
-            // The list always holds four players, so these checks always pass; inactive players
-            // are still ranked but never drawn.
+            // A match of two or three players leaves the lower spots empty.
             if (playerRanks.Count() > 2)
             {
                 playerRanks.ElementAt(2).SetResultPosition(new Vector2(740, 380));

@@ -674,6 +674,7 @@ namespace FrogSplat.Screens
                 {
                     Globals.activePlayer = e.origin;
                     Globals.activePlayerLocked = true;
+                    break;
                 }
             }
 
@@ -710,6 +711,9 @@ namespace FrogSplat.Screens
                             case Buttons.A:
                             case Buttons.Start:
                                 {
+                                    // Whether this press came on the player-select screen, before
+                                    // it could open that screen.
+                                    bool onPlayerSelect = menu == SubMenu.PlayGame;
                                     // Latches A/Start so one press activates once. The latch
                                     // clears at the release check after the event loop.
                                     if (!aPressed)
@@ -746,10 +750,11 @@ namespace FrogSplat.Screens
                                     }
 
                                     // Outside the aPressed latch, so a match starts on A whenever
-                                    // at least one human has joined. playerAmount is read before
-                                    // the flags are cleared, so it holds the real count. Clearing
-                                    // them means the screen starts empty next time.
-                                    if (e.button == Buttons.A && menu == SubMenu.PlayGame && RegisteredPlayers() >= 1)
+                                    // at least one human has joined, though not on the press that
+                                    // opened the screen. playerAmount is read before the flags are
+                                    // cleared, so it holds the real count. Clearing them means the
+                                    // screen starts empty next time.
+                                    if (e.button == Buttons.A && onPlayerSelect && RegisteredPlayers() >= 1)
                                     {
                                         Globals.options.playerAmount = RegisteredPlayers();
                                         playerOneEntered = playerTwoEntered = playerThreeEntered = playerFourEntered = 0;
@@ -790,7 +795,7 @@ namespace FrogSplat.Screens
                                             if (selectedButton == Button.MusicVolume) music_volume_button.setStatus(FrameStatus.Actived);
                                             if (selectedButton == Button.GameVolume) game_volume_button.setStatus(FrameStatus.Actived);
                                         }
-                                        else if (playerOneEntered == 1 && menu == SubMenu.PlayGame)
+                                        else if (new[] { playerOneEntered, playerTwoEntered, playerThreeEntered, playerFourEntered }[(int)Globals.activePlayer] == 1 && menu == SubMenu.PlayGame)
                                         {
                                             RemovePlayer((int)Globals.activePlayer + 1);
                                         }

@@ -58,6 +58,8 @@ namespace FrogSplat.Tests
             Assert.Equal(new Vector2(0, 3), mask.FindClosestVerticalPosition(new Vector2(0, 2)));   // down, by one
             Assert.Equal(new Vector2(2, 0), mask.FindClosestVerticalPosition(new Vector2(2, 2)));   // a tie goes up
             Assert.Equal(new Vector2(1, 4.5f), mask.FindClosestVerticalPosition(new Vector2(1, 4.5f))); // none: as given
+            Assert.Equal(new Vector2(1, -3), mask.FindClosestVerticalPosition(new Vector2(1, -3)));   // above the image: air, as given
+            Assert.Equal(new Vector2(5, 1), mask.FindClosestVerticalPosition(new Vector2(5, 1)));     // beside it
         }
 
         [Fact]
@@ -69,6 +71,8 @@ namespace FrogSplat.Tests
             Assert.Equal(new Vector2(0, 0), mask.FindClosestHorizontalPosition(new Vector2(2, 0), 0));  // a tie goes left
             Assert.Equal(new Vector2(4, 0), mask.FindClosestHorizontalPosition(new Vector2(3, 0), 0));
             Assert.Equal(new Vector2(2.5f, 1), mask.FindClosestHorizontalPosition(new Vector2(2.5f, 1), 0)); // none: as given
+            Assert.Equal(new Vector2(-2, 1), mask.FindClosestHorizontalPosition(new Vector2(-2, 1), 1));    // left of the image: air, as given
+            Assert.Equal(new Vector2(2, 5), mask.FindClosestHorizontalPosition(new Vector2(2, 5), 0));      // below it
         }
     }
 }

@@ -38,6 +38,21 @@ namespace FrogSplat.Tests
             });
         }
 
+        [Fact]
+        public void AHeldDirectionQueuesOnePressAFrame()
+        {
+            Host.Run(() => { Globals.screens.ChangeScreen("Default_Screen"); GameHost.PushKey(Keys.Right, true); });
+            Assert.True(Host.WaitUntil(() => Keyboard.GetState().IsKeyDown(Keys.Right), 5));
+            var pressed = Host.Run(() =>
+            {
+                Globals.controls.GetAllEvents();
+                Globals.controls.Update(new GameTime());
+                GameHost.PushKey(Keys.Right, false);
+                return Globals.controls.GetEvents(PlayerIndex.One);
+            });
+            Assert.Equal(Buttons.DPadRight, Assert.Single(pressed).button);
+        }
+
         /// <summary>A pad's button, for those no key is mapped to, queued as the pad would queue it.</summary>
         public static void SendButton(GameHost host, PlayerIndex pad, Buttons button)
         {

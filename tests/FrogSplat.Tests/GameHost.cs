@@ -127,7 +127,7 @@ namespace FrogSplat.Tests
             }
         }
 
-        private static void PushKey(Keys key, bool down)
+        public static void PushKey(Keys key, bool down)
         {
             if (pushEvent == null)
             {

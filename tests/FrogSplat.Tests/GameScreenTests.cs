@@ -24,6 +24,32 @@ namespace FrogSplat.Tests
         }
 
         [Fact]
+        public void ATieRanksOnlyTheFrogsInTheMatchAndTheFirstSkips()
+        {
+            Host.Run(() => { Globals.options.killWin = false; Globals.options.timeLimit = 60; });
+            StartMatch(0, 2, 3);
+            Host.Run(() => { GameHost.SetField(Match, "timeLimit", 0.05f); Globals.options.endTimeScale = 100; });
+            Assert.True(Host.WaitUntil(() => Match.gameFinished, 10));
+            Host.Run(() =>
+            {
+                Assert.Equal(new Vector2(640, 265), P(2).Position);     // first of the two, nobody scoring
+                Assert.Equal(new Vector2(560, 320), P(3).Position);
+            });
+            Host.Press(Keys.W);                                         // A on the first's pad, pad three
+            Assert.Equal("MainMenu", Host.Run(() => Globals.screens.screen));
+        }
+
+        [Fact]
+        public void AFrozenClockHoldsTheMatch()
+        {
+            StartMatch(1, 0);
+            Host.Run(() => Globals.time.frozen = true);
+            float gameTime = Host.Run(() => Globals.time.gameTime);
+            Host.Frames(5);
+            Assert.Equal(gameTime, Host.Run(() => Globals.time.gameTime));
+        }
+
+        [Fact]
         public void ABotsWinIsSkippedOnlyAfterThreeSeconds()
         {
             Host.Run(() => Globals.options.killLimit = 1);

@@ -71,6 +71,11 @@ namespace FrogSplat.Tests
             Assert.Equal("PlayMenu", MenuField("selectedButton").ToString());
             Host.Press(Keys.O);     // A on the second pad opens Play
             Assert.Equal("PlayGame", MenuField("menu").ToString());
+            ControlsTests.SendButton(Host, PlayerIndex.Two, Buttons.Start);
+            Assert.True(Host.Run(() => Globals.options.playerActive[1]));
+            Host.Press(Keys.P);     // the second pad leaves with B
+            Assert.False(Host.Run(() => Globals.options.playerActive[1]));
+            Assert.Equal("PlayGame", MenuField("menu").ToString());
         }
 
         [Fact]
@@ -119,6 +124,13 @@ namespace FrogSplat.Tests
             Assert.Equal("PlayGame", MenuField("menu").ToString());
             Host.Press(Keys.Y);                         // pad four leaves with B
             Host.Run(() => { Assert.False(Globals.options.playerActive[3]); Assert.Equal(1, Globals.options.numAI); });
+            Host.Press(Keys.Z);                         // pad four joins again
+            Host.Press(Keys.B);                         // pad one leaves
+            Host.Press(Keys.B);                         // and goes back, pad four still in
+            Assert.Equal("Main", MenuField("menu").ToString());
+            Host.Press(Keys.A);                         // Play opens the lobby, and no more
+            Assert.Equal("PlayGame", MenuField("menu").ToString());
+            Assert.Equal("MainMenu", Host.Run(() => Globals.screens.screen));
             Host.Press(Keys.A);
             Assert.True(Host.WaitUntil(() => Globals.screens.screen == "Game", 30));
         }
@@ -321,11 +333,13 @@ namespace FrogSplat.Tests
         public void Job16_Pause_StartPausesStartOrBResumesBackLeaves()
         {
             StartMatch(1, 0);
+            var aura = Host.Run(() => { Scene.NewAura(new Vector2(640, 360), Globals.data.I_G_RespawnAura, Globals.data.I_G_RespawnAuraD, Color.White, 1.0f, 0.1f); return ((System.Collections.Generic.List<Aura>)GameHost.Field(Scene, "auras")).Last(); });
             Host.Press(Keys.Enter);
             Assert.True(Host.Run(() => Match.isPaused));
-            Vector2 held = Host.Run(() => P(1).Position);
+            var held = Host.Run(() => (P(1).Position, aura.colour.A));
             Host.Frames(10);
-            Assert.Equal(held, Host.Run(() => P(1).Position));
+            Assert.Equal(held, Host.Run(() => (P(1).Position, aura.colour.A)));
+            Assert.True(held.A > 0, "an aura holds its glow too");
             Host.Press(Keys.Enter);
             Assert.False(Host.Run(() => Match.isPaused));
             Host.Press(Keys.Enter);

@@ -1,4 +1,5 @@
 using System.Collections;
+using Microsoft.Xna.Framework;
 using FrogSplat.GameObjects;
 using Xunit;
 
@@ -49,6 +50,19 @@ namespace FrogSplat.Tests
             {
                 Globals.options.seasonTime = 60;
                 Assert.Equal(45f, At(0.25f).TimeLeftInSeason(), 3);
+            });
+        }
+
+        [Fact]
+        public void AFirePuffTravelsWithItsVelocity()
+        {
+            Host.Run(() =>
+            {
+                // No waft and no rise, so only the velocity moves it: ten steps of 600 px/s.
+                var puff = new Fire(0, new Vector2(100, 100), 0, 0, 1, 0, false, new Vector2(600, 0));
+                for (int i = 1; i <= 10; i++)
+                    puff.Update(i * 0.001f);
+                Assert.InRange(puff.position.X, 100 + 8 * 600 * Globals.time.elapsed, 100 + 10 * 600 * Globals.time.elapsed);
             });
         }
 
