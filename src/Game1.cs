@@ -80,8 +80,8 @@ namespace FrogSplat
 
             Content.RootDirectory = "Content";
 
-            graphics.PreferredBackBufferWidth = 1280;
-            graphics.PreferredBackBufferHeight = 720;
+            graphics.PreferredBackBufferWidth = Globals.SCREEN_WIDTH;
+            graphics.PreferredBackBufferHeight = Globals.SCREEN_HEIGHT;
             graphics.IsFullScreen = false;
 
             // With this set to false, trial mode reflects the real licence and is not simulated.

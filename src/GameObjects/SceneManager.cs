@@ -244,13 +244,13 @@ namespace FrogSplat.GameObjects
             // 1280-pixel width and drawn twice, offset by 1280, so the strip tiles seamlessly.
             float rain1 = season_f * 45000;
             float rain2 = season_f * 28500;
-            rain1 %= 1280;
-            rain2 %= 1280;
+            rain1 %= Globals.SCREEN_WIDTH;
+            rain2 %= Globals.SCREEN_WIDTH;
 
             Globals.spriteBatch.Draw(Globals.data.I_G_Rain[2], new Vector2(rain1, 0), rainColour);
-            Globals.spriteBatch.Draw(Globals.data.I_G_Rain[2], new Vector2(rain1 - 1280, 0), rainColour);
+            Globals.spriteBatch.Draw(Globals.data.I_G_Rain[2], new Vector2(rain1 - Globals.SCREEN_WIDTH, 0), rainColour);
             Globals.spriteBatch.Draw(Globals.data.I_G_Rain[1], new Vector2(rain2, 0), rainColour);
-            Globals.spriteBatch.Draw(Globals.data.I_G_Rain[1], new Vector2(rain2 - 1280, 0), rainColour);
+            Globals.spriteBatch.Draw(Globals.data.I_G_Rain[1], new Vector2(rain2 - Globals.SCREEN_WIDTH, 0), rainColour);
             
             Globals.spriteBatch.Draw(Globals.data.worldOne[ssn_i,1, plantAnim], Vector2.Zero, Color.White);
             Globals.spriteBatch.Draw(Globals.data.worldOne[ssn_j, 1, plantAnim], Vector2.Zero, colour2);
@@ -286,7 +286,7 @@ namespace FrogSplat.GameObjects
         public void DrawFront()
         {
             float rain1 = season_f * 66000;
-            rain1 %= 1280;
+            rain1 %= Globals.SCREEN_WIDTH;
             float ripple = (float)Math.Cos(season_f * 35);
 
             float camp = season_f * 720 * 25;
@@ -326,7 +326,7 @@ namespace FrogSplat.GameObjects
             Color rainColour = new Color(1f, 1f, 1f, rainAmount);
 
             Globals.spriteBatch.Draw(Globals.data.I_G_Rain[0], new Vector2(rain1, 0), rainColour);
-            Globals.spriteBatch.Draw(Globals.data.I_G_Rain[0], new Vector2(rain1 - 1280, 0), rainColour);
+            Globals.spriteBatch.Draw(Globals.data.I_G_Rain[0], new Vector2(rain1 - Globals.SCREEN_WIDTH, 0), rainColour);
 
 
             //flowers

@@ -205,7 +205,7 @@ namespace FrogSplat.Screens
         private void ShowResults()
         {
             Globals.spriteBatch.Begin(SpriteSortMode.Deferred, BlendState.NonPremultiplied);
-            Globals.spriteBatch.Draw(Globals.data.white, new Rectangle(0, 0, 1280, 720),
+            Globals.spriteBatch.Draw(Globals.data.white, new Rectangle(0, 0, Globals.SCREEN_WIDTH, Globals.SCREEN_HEIGHT),
                 new Color(0f, 0f, 0f, 0.75f));
             Globals.spriteBatch.Draw(Globals.data.results, new Vector2(385, 221),
                 new Color(1.0f, 1.0f, 1.0f, 1f));
@@ -458,7 +458,7 @@ namespace FrogSplat.Screens
             }
 
             Globals.spriteBatch.Begin(SpriteSortMode.Deferred, BlendState.NonPremultiplied);
-            Globals.spriteBatch.Draw(Globals.data.white, new Rectangle(0, 0, 1280, 720),
+            Globals.spriteBatch.Draw(Globals.data.white, new Rectangle(0, 0, Globals.SCREEN_WIDTH, Globals.SCREEN_HEIGHT),
                 new Color(0f, 0f, 0f, 0.75f - 0.75f * (float)Globals.time.timeScale));
             Globals.spriteBatch.End();
 

@@ -1195,7 +1195,7 @@ namespace FrogSplat.Screens
         private void DrawPressStart()
         {
             // Dims the full 1280×720 screen at 75% black behind the prompt.
-            Globals.spriteBatch.Draw(Globals.data.white, new Rectangle(0, 0, 1280, 720), new Color(0f, 0f, 0f, 0.75f));
+            Globals.spriteBatch.Draw(Globals.data.white, new Rectangle(0, 0, Globals.SCREEN_WIDTH, Globals.SCREEN_HEIGHT), new Color(0f, 0f, 0f, 0.75f));
             Globals.spriteBatch.DrawString(Globals.data.F_chubby40, "Press Any Button", new Vector2(400, 400), Color.White);
             // Closes the batch opened in Draw, which returns right after this call.
             Globals.spriteBatch.End();

@@ -147,7 +147,7 @@ namespace FrogSplat.GameObjects.PowerUps
                             if (Y < 0.1) Y = 0.1f;
                             if (Y > 0.9) Y = 0.9f;
 
-                            Vector2 fp = new Vector2(1280 * X, 720 * Y);
+                            Vector2 fp = new Vector2(Globals.SCREEN_WIDTH * X, Globals.SCREEN_HEIGHT * Y);
                             // The point is moved onto the nearest position in the collision mask,
                             // so a fly does not spawn inside terrain.
                             fp = Globals.data.worldOnecollisionMask.FindClosestVerticalPosition(fp);
@@ -176,7 +176,7 @@ namespace FrogSplat.GameObjects.PowerUps
                         if (Y < 0.1) Y = 0.1f;
                         if (Y > 0.9) Y = 0.9f;
 
-                        Vector2 fp = new Vector2(1280 * X, 720 * Y);
+                        Vector2 fp = new Vector2(Globals.SCREEN_WIDTH * X, Globals.SCREEN_HEIGHT * Y);
                         fp = Globals.data.worldOnecollisionMask.FindClosestVerticalPosition(fp);
                         fp = Globals.data.worldOnecollisionMask.FindClosestHorizontalPosition(fp, 0);
 
