@@ -22,7 +22,7 @@ namespace FrogSplat
 
         public ControlsManager(Game game) : base(game)
         {
-            for (PlayerIndex i = (PlayerIndex)0; i <= PlayerIndex.Four; i++)
+            for (PlayerIndex i = PlayerIndex.One; i <= PlayerIndex.Four; i++)
             {
                 // Both states are seeded from the current pad, so buttons already held at startup
                 // do not fire a press on the first Update.
@@ -30,7 +30,7 @@ namespace FrogSplat
                 oldGamePadState[i] = GamePad.GetState(i);
                 controlEvents[i] = new List<ControlEvent>();
 
-                keyboardMapping[(int)(i)] = new Dictionary<Keys, Buttons>();
+                keyboardMapping[(int)i] = new Dictionary<Keys, Buttons>();
             }
             InitializeKeyboardMappings();
         }
@@ -71,7 +71,7 @@ namespace FrogSplat
         public override void Update(GameTime gameTime)
         {
             
-            for (PlayerIndex i = (PlayerIndex)0; i <= PlayerIndex.Four; i++)
+            for (PlayerIndex i = PlayerIndex.One; i <= PlayerIndex.Four; i++)
             {
                 gamePadState[i] = GamePad.GetState(i);
                 // Every Buttons value is tested each frame. A press is down now and up before, and
@@ -176,7 +176,7 @@ namespace FrogSplat
         {
             // Events are returned grouped by player, in player index order.
             List<ControlEvent> temp = new List<ControlEvent>();
-            for (PlayerIndex i = (PlayerIndex)0; i <= PlayerIndex.Four; i++)
+            for (PlayerIndex i = PlayerIndex.One; i <= PlayerIndex.Four; i++)
             {
                 temp.AddRange(controlEvents[i]);
                 controlEvents[i].Clear();

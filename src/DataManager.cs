@@ -56,7 +56,7 @@ namespace FrogSplat
 
         public Texture2D Loading;
         public Texture2D Title;
-        public Microsoft.Xna.Framework.Graphics.SpriteFont F_chubby40;
+        public SpriteFont F_chubby40;
 
         public Texture2D PlayerKillCounter;
 
@@ -99,7 +99,7 @@ namespace FrogSplat
             I_G_PoisonCloud = Globals.content.Load<Texture2D>("Images/Game/poison");
 
             // Game-only texture loaded here ahead of time, so the first game load has less to do.
-            F_chubby40 = Globals.content.Load<Microsoft.Xna.Framework.Graphics.SpriteFont>("Fonts/chubby40");
+            F_chubby40 = Globals.content.Load<SpriteFont>("Fonts/chubby40");
         }
 
         public void LoadGameData()
@@ -163,7 +163,7 @@ namespace FrogSplat
             gameplacing[3] = Globals.content.Load<Texture2D>("Images/Game/4thplace");
             gameOver = Globals.content.Load<Texture2D>("Images/Game/GameOver");
             // Same asset as I_G_Podium.
-            results = Globals.content.Load<Microsoft.Xna.Framework.Graphics.Texture2D>("Images/Game/Podium");
+            results = Globals.content.Load<Texture2D>("Images/Game/Podium");
 
             // Runs after the collision mask exists, since starting locations may depend on world
             // data loaded above.

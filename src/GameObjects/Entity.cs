@@ -140,12 +140,12 @@ namespace FrogSplat.GameObjects
             // The mask is sampled at the feet. Value 2 snaps to the floor from any direction.
             // Value 1 only lands the entity while moving down (velocity.Y < 0), so it can jump up
             // through those platforms.
-            byte cmask = FrogSplat.Globals.data.worldOnecollisionMask.GetCollisionMaskInfoAt(position + (height / 2) * Vector2.UnitY);
+            byte cmask = Globals.data.worldOnecollisionMask.GetCollisionMaskInfoAt(position + (height / 2) * Vector2.UnitY);
             switch (cmask)
             {
                 //bottom
                 case 2:
-                    newPosition = FrogSplat.Globals.data.worldOnecollisionMask.FindClosestVerticalPosition(position + (height / 2) * Vector2.UnitY);
+                    newPosition = Globals.data.worldOnecollisionMask.FindClosestVerticalPosition(position + (height / 2) * Vector2.UnitY);
                     if (position.Y > newPosition.Y + (.6f - height / 2))
                     {
                         position.Y = newPosition.Y + (.6f - height / 2);
@@ -167,7 +167,7 @@ namespace FrogSplat.GameObjects
                 case 1:
                     if (velocity.Y < 0)
                     {
-                        newPosition = FrogSplat.Globals.data.worldOnecollisionMask.FindClosestVerticalPosition(position + (height / 2) * Vector2.UnitY);
+                        newPosition = Globals.data.worldOnecollisionMask.FindClosestVerticalPosition(position + (height / 2) * Vector2.UnitY);
                         if (newPosition.Y < position.Y + (height / 2))
                         {
                             position.Y = newPosition.Y + (.6f - height / 2);
@@ -188,12 +188,12 @@ namespace FrogSplat.GameObjects
             }
 
             // The head probe pushes the entity back below a ceiling and stops its vertical motion.
-            cmask = FrogSplat.Globals.data.worldOnecollisionMask.GetCollisionMaskInfoAt(position - (height / 2) * Vector2.UnitY);
+            cmask = Globals.data.worldOnecollisionMask.GetCollisionMaskInfoAt(position - (height / 2) * Vector2.UnitY);
             switch (cmask)
             {
                 //top
                 case 2:
-                    newPosition = FrogSplat.Globals.data.worldOnecollisionMask.FindClosestVerticalPosition(position - (height / 2) * Vector2.UnitY);
+                    newPosition = Globals.data.worldOnecollisionMask.FindClosestVerticalPosition(position - (height / 2) * Vector2.UnitY);
                     if (newPosition.Y + (height / 2 + .5f) > position.Y)
                     {
                         position.Y = newPosition.Y + (height / 2 + .5f);
@@ -203,14 +203,14 @@ namespace FrogSplat.GameObjects
                     break;
             }
 
-            cmask = FrogSplat.Globals.data.worldOnecollisionMask.GetCollisionMaskInfoAt(position - (width / 2) * Vector2.UnitX);
+            cmask = Globals.data.worldOnecollisionMask.GetCollisionMaskInfoAt(position - (width / 2) * Vector2.UnitX);
             switch (cmask)
             {
                 //wall, left
                 case 2:
                     // The final argument gives the search direction: 1 for the left-side probe and
                     // -1 for the right.
-                    newPosition = FrogSplat.Globals.data.worldOnecollisionMask.FindClosestHorizontalPosition(position - (width / 2) * Vector2.UnitX, 1);
+                    newPosition = Globals.data.worldOnecollisionMask.FindClosestHorizontalPosition(position - (width / 2) * Vector2.UnitX, 1);
                     if (position.X < newPosition.X + (width / 2))
                     {
                         position.X = newPosition.X + (width / 2);
@@ -220,12 +220,12 @@ namespace FrogSplat.GameObjects
                     break;
             }
 
-            cmask = FrogSplat.Globals.data.worldOnecollisionMask.GetCollisionMaskInfoAt(position + (width / 2) * Vector2.UnitX);
+            cmask = Globals.data.worldOnecollisionMask.GetCollisionMaskInfoAt(position + (width / 2) * Vector2.UnitX);
             switch (cmask)
             {
                 //wall, right
                 case 2:
-                    newPosition = FrogSplat.Globals.data.worldOnecollisionMask.FindClosestHorizontalPosition(position + (width / 2) * Vector2.UnitX, -1);
+                    newPosition = Globals.data.worldOnecollisionMask.FindClosestHorizontalPosition(position + (width / 2) * Vector2.UnitX, -1);
                     if (position.X > newPosition.X - (width / 2))
                     {
                         position.X = newPosition.X - (width / 2);
@@ -239,7 +239,7 @@ namespace FrogSplat.GameObjects
         private void HandleInput(float dt, bool stunned)
         {
             buttonPressed = false;
-            Microsoft.Xna.Framework.Input.GamePadState currentGamepadState = Microsoft.Xna.Framework.Input.GamePad.GetState(playerNum);
+            GamePadState currentGamepadState = GamePad.GetState(playerNum);
 
             // The stick X is negated to match the inverted velocity convention. A full tilt adds
             // 0.75 * horizontalSpeed per call, and the ±400 clamp at the end limits the total.
@@ -319,7 +319,7 @@ namespace FrogSplat.GameObjects
                 {
                     // Extra wind push is added on frames when the player is steering in autumn, on
                     // top of the per-frame wind in Update.
-                    velocity.X += 4 * 1 * (8.7f * (float)Math.Sin(Globals.theta) + 2.6f * (float)Math.Cos(Globals.theta));
+                    velocity.X += 4 * (8.7f * (float)Math.Sin(Globals.theta) + 2.6f * (float)Math.Cos(Globals.theta));
                 }
             }
 

@@ -117,7 +117,7 @@ namespace FrogSplat.GameObjects
                         origin.X = (1000 * (i % 2) + 40);
                         origin.Y = (620 * (i / 2));
                         Globals.spriteBatch.Draw(Globals.data.PlayerKillCounter, origin, null, new Color(1, 1, 1, 0.5f), 0, Vector2.Zero, 1, SpriteEffects.None, 0);
-                        Globals.spriteBatch.Draw(Globals.data.playerSprite[i], origin + new Vector2(45, 45), new Rectangle((int)Globals.players[i].entity.frame * 64, (int)(Globals.players[i].entity.animation) * 64, 64, 64), new Color(1, 1, 1, 0.5f), 0, new Vector2(64, 64) * 0.5f, 1, Globals.players[i].entity.facingRight ? SpriteEffects.FlipHorizontally : SpriteEffects.None, 0);
+                        Globals.spriteBatch.Draw(Globals.data.playerSprite[i], origin + new Vector2(45, 45), new Rectangle((int)Globals.players[i].entity.frame * 64, Globals.players[i].entity.animation * 64, 64, 64), new Color(1, 1, 1, 0.5f), 0, new Vector2(64, 64) * 0.5f, 1, Globals.players[i].entity.facingRight ? SpriteEffects.FlipHorizontally : SpriteEffects.None, 0);
 
                         // The seconds are rounded up, for example 1.3 seconds left shows as 2.
                         int respawn = (int)(Globals.players[i].timeTillRespawn + 1);

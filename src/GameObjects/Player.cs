@@ -41,7 +41,7 @@ namespace FrogSplat.GameObjects
 
         // Power Ups
 
-        private PowerUps.PowerupType powerup = PowerupType.None;
+        private PowerupType powerup = PowerupType.None;
 
         /// <summary>
         /// The remaining time, in seconds, that the power-up effect will remain active. A value of <see
@@ -113,7 +113,7 @@ namespace FrogSplat.GameObjects
         {
             playerNumber = index;
             entity = new Entity(
-                new Vector2((float)((int)index * 120 + 120), -50),
+                new Vector2((int)index * 120 + 120, -50),
                 Vector2.Zero,
                 64,
                 64,
@@ -165,7 +165,7 @@ namespace FrogSplat.GameObjects
         {
             SetStartingLocation();
             _kills = 0;
-            powerup = PowerUps.PowerupType.None;
+            powerup = PowerupType.None;
             powerupTime = 0;
             anim = AnimState.Stopped;
             playerKilled = false;
@@ -179,7 +179,7 @@ namespace FrogSplat.GameObjects
         /// duration. The effect of the power-up is determined by its type.</remarks>
         /// <param name="type">The type of power-up to apply to the entity.</param>
         /// <param name="timeOfPowerup">The duration, in seconds, for which the power-up will remain active.</param>
-        public void ApplyPowerUp(PowerUps.PowerupType type, float timeOfPowerup)
+        public void ApplyPowerUp(PowerupType type, float timeOfPowerup)
         {
             powerup = type;
             powerupTime = timeOfPowerup;
@@ -990,7 +990,7 @@ namespace FrogSplat.GameObjects
         {
             // Only the tint changes here. Invisible keeps an alpha of 0.05, and its visible
             // shimmer comes from DrawDistort.
-            Color drawCol = Microsoft.Xna.Framework.Color.White;
+            Color drawCol = Color.White;
             switch (powerup)
             {
                 case PowerupType.Fire: // draw on fire for frog player
@@ -1035,7 +1035,7 @@ namespace FrogSplat.GameObjects
         /// Sets the player's current power-up type.
         /// </summary>
         /// <param name="powerupType">The power-up type to assign to the player.</param>
-        internal void SetPowerUp(PowerUps.PowerupType powerupType)
+        internal void SetPowerUp(PowerupType powerupType)
         {
             powerup = powerupType;
         }

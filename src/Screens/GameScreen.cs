@@ -273,7 +273,7 @@ namespace FrogSplat.Screens
 
         private void HandleFinishInput()
         {
-            resTime += 1.0f * Globals.time.tfs;
+            resTime += Globals.time.tfs;
             // A computer-controlled winner cannot press a button, so any pad may skip, but only
             // after the three-second countdown.
             if (Globals.players[(int)playerRanks.ElementAt(0).PlayerNumber].isComputerControlled)
@@ -379,7 +379,7 @@ namespace FrogSplat.Screens
                 {
                     // The clock counts only in timed mode and stops as soon as the slowdown
                     // begins.
-                    timeLimit -= 1.0f * Globals.time.tfs;
+                    timeLimit -= Globals.time.tfs;
                     if (timeLimit <= 0.0f)
                     {
                         timeLimit = 0.0f;
@@ -408,7 +408,7 @@ namespace FrogSplat.Screens
 
                     // Counts from the start of the slowdown, not from the results screen, so the
                     // ten seconds include the slowdown itself.
-                    waitTime += 1.0f * Globals.time.tfs;
+                    waitTime += Globals.time.tfs;
 
                     if (_gameFinished)
                     {

@@ -833,7 +833,7 @@ namespace FrogSplat.Screens
                                     // Only the D-pad, not the stick, opens the game settings, and
                                     // only outside trial mode. That matches the locked settings
                                     // panel drawn for trial.
-                                    if (menu == MenuScreen.SubMenu.PlayGame && e.button == Buttons.DPadDown && !Guide.IsTrialMode)
+                                    if (menu == SubMenu.PlayGame && e.button == Buttons.DPadDown && !Guide.IsTrialMode)
                                     {
                                         menu = SubMenu.AdvSettings;
                                         ChangeSubMenu(menu);

@@ -45,13 +45,13 @@ namespace FrogSplat.Screens
 
 		public override void Draw(GameTime gameTime)
 		{
-			Globals.graphics.GraphicsDevice.Clear(Microsoft.Xna.Framework.Color.Black);
+			Globals.graphics.GraphicsDevice.Clear(Color.Black);
 			// Fades in over the first 2 s, holds full, then fades out from 4 s to 5 s; at 4.5 s
 			// alpha is 0.5.
 			float c = Math.Min(1, screenTime / 2);
 			if (screenTime > 4)
 				c = Math.Max(0, 5f - screenTime);
-			Microsoft.Xna.Framework.Color colour = new Microsoft.Xna.Framework.Color(1, 1, 1, c);
+			Color colour = new Color(1, 1, 1, c);
 			
 			Globals.spriteBatch.Begin(SpriteSortMode.Deferred, BlendState.NonPremultiplied);
 			// Origin (310, 360) with position (640, 360) centres the logo on a 1280x720 screen,
