@@ -144,9 +144,7 @@ namespace FrogSplat
             E_D_Shimmer = Globals.content.Load<Texture2D>("Effects/DistortionMaps/Shimmer");
             E_D_FrogShimmer = Globals.content.Load<Texture2D>("Effects/DistortionMaps/FrogShimmer");
 
-            String cm_name = "Images/Game/WorldOne_CollisionMap";
-
-            worldOneCollision = Globals.content.Load<Texture2D>(cm_name);
+            worldOneCollision = Globals.content.Load<Texture2D>("Images/Game/WorldOne_CollisionMap");
             // The mask is built from the loaded texture, so the texture has to be loaded first.
             worldOnecollisionMask = new CollisionMask(worldOneCollision);
 

@@ -64,7 +64,7 @@ namespace FrogSplat.GameObjects
             this.entityTexture = texture;
         }
         /// <summary>
-        /// Updates the Entitys's movements.
+        /// Updates the Entity's movements. elapsed is in seconds.
         /// </summary>
         public void Update(float elapsed, bool useCollisionMap, bool stunned, bool isAI)
         {
@@ -72,7 +72,6 @@ namespace FrogSplat.GameObjects
             if (Globals.time.gameTime < 3)
                 return;
 
-            float delta = elapsed; //in seconds
             if (stunned)
             {
                 horizontalSpeed = initialHorizontalSpeed * .15f;
@@ -83,7 +82,7 @@ namespace FrogSplat.GameObjects
             }
             // From here on, velocity uses the same sign flip as position. Positive X moves left,
             // which is why the stick input below is negated.
-            velocity += (gravity * acceleration) * delta;
+            velocity += (gravity * acceleration) * elapsed;
             if (Globals.screens.game.world.sceneManager.season != Season.Winter)
             {
                 velocity.X *= .96f;
@@ -117,7 +116,7 @@ namespace FrogSplat.GameObjects
 
             if (useCollisionMap && !isAI)
             {
-                HandleInput(delta, stunned);
+                HandleInput(elapsed, stunned);
             }
             // Any large vertical speed marks the entity as airborne, which stops jumps until the
             // collision pass reports ground again.
@@ -125,7 +124,7 @@ namespace FrogSplat.GameObjects
             {
                 entityState = EntityState.InAir;
             }
-            position -= velocity * delta;
+            position -= velocity * elapsed;
 
             if (useCollisionMap)
             {

@@ -287,10 +287,6 @@ namespace FrogSplat.GameObjects
         {
             float rain1 = season_f * 66000;
             rain1 %= Globals.SCREEN_WIDTH;
-            float ripple = (float)Math.Cos(season_f * 35);
-
-            float camp = season_f * 720 * 25;
-            camp %= 720;
 
             float ssn = (season_f - .5f) % 4;
             if (ssn < 0)
