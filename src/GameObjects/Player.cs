@@ -325,7 +325,8 @@ namespace FrogSplat.GameObjects
                 scale += 0.4f * Globals.time.tfs;
             }
             // This emits a puff on every fourth 60 Hz tick. makeFire blocks a second burst while
-            // the same tick is still current, and line 329 re-arms it on the next tick.
+            // the same tick is still current, and the check after the burst re-arms it on the next
+            // tick.
             if (onFire && ((int)(Globals.time.time * 60f) % 4) == 0 && makeFire)
             {
                 makeFire = false;
@@ -392,8 +393,8 @@ namespace FrogSplat.GameObjects
                     entity.velocity = Vector2.Zero;
                     if (!isComputerControlled)
                     {
-                        // The call is for human players only and sits beside the respawn reset.
-                        // What GetEvents does is not shown here.
+                        // Drops the presses a human made while dead, so none of them acts on the
+                        // respawned frog.
                         Globals.controls.GetEvents(entity.PlayerNum);
                     }
                     Color col = Globals.PlayerColour(playerNumber);
@@ -443,7 +444,7 @@ namespace FrogSplat.GameObjects
                         kills = Globals.players[n].kills;
                     }
                     // Only the last listed player holding fire or poison is avoided. This can be
-                    // this frog itself, which line 474 then discards.
+                    // this frog itself, which the "Don't avoid ourselves" check then discards.
                     if (Globals.players[n].PowerUp == PowerupType.Fire || Globals.players[n].PowerUp == PowerupType.Poison)
                         aiInfo.avoidPlayerIndex = n;
                     if (Globals.players[n] != this) aiInfo.targetPlayerIndex = n;
@@ -517,7 +518,7 @@ namespace FrogSplat.GameObjects
                 if (avoidPlayer.Position.X < Position.X && avoidPlayer.Position.X > Position.X - 200 && avoidPlayer.entity.velocity.X > 0.5f)
                 {
                     // The avoid push of ±12 and the area pulls of ±1 to ±10 are summed freely,
-                    // then clamped at line 700. Any sum of 1 or more moves at full speed.
+                    // then clamped to ±1 below. Any sum of 1 or more moves at full speed.
                     move += 12; // RUN!
                     if ((Math.Abs(avoidPlayer.entity.velocity.X - entity.velocity.X)) < 10)
                     {
