@@ -161,7 +161,7 @@ namespace FrogSplat.GameObjects
         /// </summary>
         /// <remarks>This method resets the player's kill count, power-ups, animation state, and movement, 
         /// and is typically called at the beginning of a game round or after a reset event.</remarks>
-        public void InitializePlayers()
+        public void InitializePlayer()
         {
             SetStartingLocation();
             _kills = 0;
@@ -170,7 +170,7 @@ namespace FrogSplat.GameObjects
             anim = AnimState.Stopped;
             playerKilled = false;
             entity.velocity = Vector2.Zero;
-        } // End InitializePlayers
+        } // End InitializePlayer
         
         /// <summary>
         /// Applies a power-up of the specified type to the entity for a given duration.

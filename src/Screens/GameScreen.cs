@@ -76,7 +76,7 @@ namespace FrogSplat.Screens
             {
                 if (Globals.options.playerActive[p])
                 {
-                    Globals.players.ElementAt(p).InitializePlayers();
+                    Globals.players.ElementAt(p).InitializePlayer();
                 }
             }
         }

@@ -36,7 +36,7 @@ namespace FrogSplat.Screens
                     if (numAI > 0)
                     {
                         Globals.players[i] = new Player(i);
-                        Globals.players[i].InitializePlayers();
+                        Globals.players[i].InitializePlayer();
                         Globals.players[i].isComputerControlled = true;
                         // Marking the seat active makes the computer player count as an ordinary
                         // player from here on.
