@@ -30,10 +30,10 @@ namespace FrogSplat.GameObjects
 
         public void Update()
         {
-            Date temp = game.world.sceneManager.date;
+            Date date = game.world.sceneManager.date;
             // A new day restarts the animation only after the previous one has finished, so a
             // change during a transition waits.
-            if (temp.day != day && dayT >= 1)
+            if (date.day != day && dayT >= 1)
             {
                 dayT = 0;
             }
@@ -52,7 +52,7 @@ namespace FrogSplat.GameObjects
             {
                 dayT = 1;
                 // The shown day is replaced only once the transition has finished.
-                day = temp.day;
+                day = date.day;
             }
         }
 

@@ -73,8 +73,8 @@ namespace FrogSplat.GameObjects
         {
             // This is the fraction of the current season still to run, scaled to seconds by
             // seasonTime. At season_f 2.25 with seasonTime 60, it returns 0.75 * 60 = 45.
-            float i = 1 - (season_f % 1);
-            return i * Globals.options.seasonTime;
+            float seasonLeft = 1 - (season_f % 1);
+            return seasonLeft * Globals.options.seasonTime;
         }
 
         public void NewFirePuff(Vector2 pos, float w, float r, float scale, float spin, bool poison, Vector2 velo)
